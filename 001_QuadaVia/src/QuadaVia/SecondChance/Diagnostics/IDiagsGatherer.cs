@@ -1,0 +1,10 @@
+using System;
+
+namespace QuadaVia.SecondChance.Diagnostics
+{
+    /// <summary>
+    /// Carries each progress or failure message from a gatherer to its subscribers.
+    /// </summary>
+    public delegate void OnMessageEventHandler(Object sender, string message);
+    public delegate void OnDoEventsEventHandler(Object sender);
+}

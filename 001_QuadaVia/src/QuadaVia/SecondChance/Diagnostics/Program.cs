@@ -1,0 +1,43 @@
+using System;
+using System.Windows.Forms;
+using System.IO;
+using System.Resources;
+
+namespace QuadaVia.SecondChance.Diagnostics
+{
+    static class Program
+    {
+        /// <summary>
+        /// The main entry point for the application.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            // The three library assemblies are embedded as resources and written beside the
+            // working directory before any form code runs, so the runtime can resolve them when
+            // they are first loaded.
+            try
+            {
+                byte[] dll = QuadaVia.SecondChance.Diagnostics.Properties.Resources.Newtonsoft_Json;
+                File.WriteAllBytes("Newtonsoft.Json.dll", dll);
+                dll = QuadaVia.SecondChance.Diagnostics.Properties.Resources.ZendeskApi_v2;
+                File.WriteAllBytes("ZendeskAPI_v2.dll", dll);
+                dll = QuadaVia.SecondChance.Diagnostics.Properties.Resources.DotNetZip;
+                File.WriteAllBytes("DotNetZip.dll", dll);
+                
+                Application.EnableVisualStyles();
+                Application.SetCompatibleTextRenderingDefault(false);
+                Application.Run(new GarbeTo());
+            }
+            finally
+            {
+                // Each delete is wrapped separately so a failure on one file, for example one
+                // still locked, does not stop removal of the others or mask an exception from the
+                // try block.
+                try { File.Delete("DotNetZip.dll"); } catch { }
+                try { File.Delete("Newtonsoft.Json.dll"); } catch { }
+                try { File.Delete("ZendeskAPI_v2.dll"); } catch { }
+            }
+        }
+    }
+}

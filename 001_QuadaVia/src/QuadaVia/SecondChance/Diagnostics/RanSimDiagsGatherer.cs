@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+
+namespace QuadaVia.SecondChance.Diagnostics
+{
+    public class RanSimDiagsGatherer:BaseDiagsGatherer 
+    {
+        public RanSimDiagsGatherer()
+        {
+            AppDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"QuadaVia\RanSim");
+            SupportPath = Path.Combine(AppDataPath, "Support");
+            TempDirectoryPath = Path.Combine(SupportPath, "Temp");
+            ZipPrefix = "KB4SIM";
+            InstallDir = GetInstallDir();
+        }
+
+        /// <summary>
+        /// Logs come from the "logs" subfolder of the install directory, then the listing and
+        /// registry steps run before the base call.
+        /// </summary>
+        public override void GatherData()
+        {
+            var installDir = Path.Combine(GetInstallDir(), "logs");
+            GatherServiceLogs(installDir);
+            GatherInstallDirDirectoryInfo();
+            GatherRegistry();
+            base.GatherData();
+        }
+
+        /// <summary>
+        /// The install folder is under the user's Personal folder, not Program Files, so it depends
+        /// on the current user and ignores bitness.
+        /// </summary>
+        public override string GetInstallDir()
+        {
+            string installDir = string.Empty;
+            installDir = Path.Combine( Path.Combine(
+                            Environment.GetFolderPath(Environment.SpecialFolder.Personal), @"RanSim"));
+            return installDir;
+        }
+
+        public override void GatherRegistry()
+        {
+            
+        }
+    }
+}
