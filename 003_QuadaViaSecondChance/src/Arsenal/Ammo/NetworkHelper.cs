@@ -101,6 +101,8 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
         }
     }
 
+    public delegate void IsConnectivityChangedHandler(object sender, ConnectivityChangedEventArgs e);
+
     public class ConnectivityChangedEventArgs : EventArgs
     {
         public bool IsConnected { get; }

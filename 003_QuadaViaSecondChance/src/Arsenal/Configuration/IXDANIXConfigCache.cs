@@ -510,6 +510,8 @@ namespace QuadaVia.SecondChance.Arsenal.Configuration
         #endregion Dispose
     }
 
+    public delegate void OnIXDANIXConfigUpdatedEventHandler(object sender, IXDANIXConfigUpdatedEventArgs e);
+
     public class IXDANIXConfigUpdatedEventArgs : EventArgs
     {
 
