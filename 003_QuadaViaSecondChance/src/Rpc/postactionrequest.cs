@@ -348,7 +348,7 @@ namespace QuadaVia.SecondChance.Rpc {
             break;
           }
           case 40: {
-            // The cast has no range check. A number with no name in ActionTaken, such as 1 to 5,
+            // The cast has no range check. A number with no name in ActionTaken, such as 4 or 5,
             // is kept and sent back unchanged.
             actionTaken_ = (global::QuadaVia.SecondChance.Rpc.PostActionRequest.Types.ActionTaken) input.ReadEnum();
             break;
@@ -382,10 +382,13 @@ namespace QuadaVia.SecondChance.Rpc {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     public static class Types {
       /// <summary>
-      /// Zero doubles as the unset default. Only 6 to 9 carry names besides it.
+      /// Zero doubles as the unset default. 4 and 5 have no name.
       /// </summary>
       public enum ActionTaken {
         [pbr::OriginalName("NONE")] None = 0,
+        [pbr::OriginalName("ERROR_CONTACT")] ErrorContact = 1,
+        [pbr::OriginalName("TEMPALLOW_USER")] TempallowUser = 2,
+        [pbr::OriginalName("BLOCK_USER")] BlockUser = 3,
         [pbr::OriginalName("CONTINUED")] Continued = 6,
         [pbr::OriginalName("ABORTED")] Aborted = 7,
         [pbr::OriginalName("CONTINUED_NO_PROMPT")] ContinuedNoPrompt = 8,
