@@ -40,7 +40,7 @@ namespace QuadaVia.SecondChance.CommLink
 
         private bool IsBadReply(Rpc.DispositionReply reply)
         {
-            return false;
+            return reply.AdminDisposition == Disposition.DispKnownBad || reply.Kb4Disposition == Disposition.DispKnownBad;
         }
 
         /// <summary>

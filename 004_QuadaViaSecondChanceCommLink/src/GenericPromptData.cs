@@ -20,7 +20,8 @@ namespace QuadaVia.SecondChance.CommLink
         Unicode,
         Reverse,
         Unwrapped,
-        Attachment
+        Attachment,
+        None
     };
 
     /**

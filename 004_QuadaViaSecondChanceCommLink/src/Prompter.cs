@@ -18,6 +18,8 @@ using Action = System.Action;
 
 namespace QuadaVia.SecondChance.CommLink
 {
+    public delegate void OnPromptResponseEventHandler(object sender, EventArgs e);
+
     public static class Prompter
     {
         public static event OnPromptResponseEventHandler OnPromptResponseEvent;
@@ -1211,7 +1213,7 @@ namespace QuadaVia.SecondChance.CommLink
             IXDANIXConfigCache.Instance.Config.UseOrion = rpcSettings.UseOrion;
             IXDANIXConfigCache.Instance.Config.SettingsEtag = settingsEtag;
             IXDANIXConfigCache.Instance.Config.ShowPromptOptionEnum =
-                rpcSettings.ShowPromptOptions;
+                (ShowPromptOptionsEnum)rpcSettings.ShowPromptOptions;
 
             rpcSettings.ClientProxy = new Settings.Types.ClientProxy();
             IXDANIXConfigCache.Instance.Config.ClientProxyUrl = rpcSettings.ClientProxy.Url;
@@ -1436,7 +1438,7 @@ namespace QuadaVia.SecondChance.CommLink
             dr.Settings.AttachmentPromptText.Text =
                 IXDANIXConfigCache.Instance.Config.AttachmentPromptText;
             dr.Settings.Anonymize = IXDANIXConfigCache.Instance.Config.Anonymize;
-            dr.Settings.ShowPromptOptions = IXDANIXConfigCache.Instance.Config.ShowPromptOptionEnum;
+            dr.Settings.ShowPromptOptions = (Settings.Types.ShowPromptOption)IXDANIXConfigCache.Instance.Config.ShowPromptOptionEnum;
 
             return dr;
         }
