@@ -188,6 +188,8 @@ namespace QuadaVia.SecondChance.IXDANIX
         }
     }
 
+    public delegate void OnEventProcessorPromptEventHandler(object sender, EventProcessorPromptEventArgs e);
+
     /// <summary>
     /// Carries one suspended entry per prompt, so each entry raises its own event.
     /// </summary>

@@ -443,7 +443,7 @@ namespace QuadaVia.SecondChance.IXDANIX
             {
                 // time to go do an auto update check
                 ApiAccess access = new ApiAccess();
-                WebResult result = access.ApiCall(ApiAccess.ApiType.GetUpdatePackages, string.Empty);
+                WebResult result = access.ApiCall(ApiAccess.ApiType.CheckUpdate, string.Empty);
                 if (result.IsError)
                 {
                     Logger.Instance.Error("Unable to check for updates... - {0}", result.Message);
