@@ -7,4 +7,18 @@ namespace QuadaVia.SecondChance.Diagnostics
     /// </summary>
     public delegate void OnMessageEventHandler(Object sender, string message);
     public delegate void OnDoEventsEventHandler(Object sender);
+
+    public interface IDiagsGatherer
+    {
+        event OnMessageEventHandler OnMessageEvent;
+        event OnDoEventsEventHandler OnDoEventsEvent;
+
+        string TempDirectoryPath { get; set; }
+
+        string SupportPath { get; set; }
+
+        string ZipPrefix { get; set; }
+
+        void GatherData();
+    }
 }
