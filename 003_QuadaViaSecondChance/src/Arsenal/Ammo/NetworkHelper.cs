@@ -62,7 +62,7 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
                         networkInterface.NetworkInterfaceType == NetworkInterfaceType.Loopback)
                         continue;
 
-                    IPInterfaceStatistics statistics = networkInterface.GetIPStatistics();
+                    IPv4InterfaceStatistics statistics = networkInterface.GetIPv4Statistics();
                     // all testet Interfaces, don't have a Speed, so I tested that BytesSent and BytesReceived are not 0
                     if ((statistics.BytesSent > 0) && (statistics.BytesReceived > 0))
                     {
