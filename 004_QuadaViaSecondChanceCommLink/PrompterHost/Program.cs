@@ -24,6 +24,7 @@ namespace QuadaVia.SecondChance.CommLink
             MagicBag.AppFolder = "QuadaVia\\SecondChance";
             IXDANIXConfigCache.Instance.Initialize();
             IXDANIXConfigCache.Instance.Config.ClientProxyUrl = Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\QuadaVia\SecondChance", "ProxyServer", "") as string ?? "";
+            IXDANIXConfigCache.Instance.Save();
 
             Logger.Instance.LogPath = Path.Combine(MagicBag.GetAppDataPath(), "Logs");
             Logger.Instance.AppLogSource = "Prompter";

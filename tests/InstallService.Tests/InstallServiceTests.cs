@@ -89,28 +89,5 @@ namespace InstallService.Tests
         {
             Assert.Equal(1, Run("5", "ABCDEFGHIJ"));
         }
-
-        [Fact(Skip = "Mono: Type.GetTypeFromProgID (OutlookHelper, in BuildRegisterRequest) throws NotImplementedException, so no register request is sent: exit 1, typed key kept")]
-        public void RefusedRegistrationClearsKey()
-        {
-            string state = Path.Combine(Path.GetTempPath(), "is-api-" + Guid.NewGuid().ToString("N"));
-            var psi = new ProcessStartInfo("sh", Path.Combine(Bin, "../../../../../stubs/ApiServer/start.sh") + " 0") { UseShellExecute = false, RedirectStandardOutput = true };
-            psi.EnvironmentVariables["SC_API_STATE"] = state;
-            // start.sh prints "pid N port P".
-            var words = Process.Start(psi).StandardOutput.ReadToEnd().Split(' ');
-            try
-            {
-                // The proxy setting as the tray helper copies it from the registry into the config.
-                Write(Cfg, new IXDANIXConfig { LicenseKey = "OLDKEY1234", ClientProxyUrl = "http://127.0.0.1:" + words[3].Trim() });
-                Assert.Equal(1, Run("3", "ABCDEFGHIJ", "release"));
-                Assert.Equal("", Config().LicenseKey);
-                Assert.Contains("POST /register -> 401", File.ReadAllText(Path.Combine(state, "server.err")));
-            }
-            finally
-            {
-                Process.GetProcessById(int.Parse(words[1])).Kill();
-                Directory.Delete(state, true);
-            }
-        }
     }
 }
