@@ -12,6 +12,7 @@ using QuadaVia.SecondChance.Arsenal.Configuration;
 using QuadaVia.SecondChance.CommLink;
 using QuadaVia.SecondChance.Rpc;
 using QuadaVia.SecondChance.TrayComm;
+using Tests.Shared;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -24,7 +25,6 @@ namespace CommLink.Tests
     /// </summary>
     public sealed class ApiStandIn : IDisposable
     {
-        public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
         private readonly Process _server;
         public readonly string PostLog;
 
@@ -32,28 +32,13 @@ namespace CommLink.Tests
         {
             string state = Path.Combine(Path.GetTempPath(), "commlink-tests");
             Directory.CreateDirectory(state);
-            Process.Start(new ProcessStartInfo("bash", "stubs/ApiServer/make-cert.sh " + state) { WorkingDirectory = Root, UseShellExecute = false }).WaitForExit();
             this.PostLog = Path.Combine(state, "postactions.log");
-            this._server = Process.Start(new ProcessStartInfo("mono", "stubs/ApiServer/bin/Debug/ApiServer.exe --port 0 --hosts stubs/ApiServer/hosts.txt"
-                + " --pfx " + Path.Combine(state, "server.pfx") + " --postlog " + this.PostLog)
-            { WorkingDirectory = Root, UseShellExecute = false, RedirectStandardOutput = true });
-            string listening = this._server.StandardOutput.ReadLine();
+            this._server = StandIn.StartApiServer(state, out string proxy);
 
             MagicBag.AppFolder = Path.Combine(state, "app");
             IXDANIXConfigCache.Instance.Initialize();
-            IXDANIXConfigCache.Instance.Config.ClientProxyUrl = "http://" + listening.Split(' ')[1];
-
-            var ready = new ManualResetEvent(false);
-            var ui = new Thread(() =>
-            {
-                Prompter.Context = new WindowsFormsSynchronizationContext();
-                ready.Set();
-                Application.Run();
-            });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.IsBackground = true;
-            ui.Start();
-            ready.WaitOne();
+            IXDANIXConfigCache.Instance.Config.ClientProxyUrl = proxy;
+            StandIn.StartUiThread(() => { });
         }
 
         public void Dispose()

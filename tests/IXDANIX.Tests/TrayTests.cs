@@ -13,6 +13,7 @@ using QuadaVia.SecondChance.Arsenal.Ammo;
 using QuadaVia.SecondChance.Arsenal.Configuration;
 using QuadaVia.SecondChance.CommLink;
 using QuadaVia.SecondChance.IXDANIX;
+using Tests.Shared;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -26,7 +27,6 @@ namespace IXDANIX.Tests
     /// </summary>
     public sealed class TrayFixture : IDisposable
     {
-        public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
         public static readonly string State = Path.Combine(Path.GetTempPath(), "ixdanix-tests");
         public static readonly string Spool = Path.Combine(State, "spool");
         public readonly string Proxy;
@@ -42,13 +42,9 @@ namespace IXDANIX.Tests
 
             Directory.CreateDirectory(State);
             Environment.SetEnvironmentVariable("SC_ENGINE_SPOOL", Spool);
-            Process.Start(new ProcessStartInfo("bash", "stubs/ApiServer/make-cert.sh " + State) { WorkingDirectory = Root, UseShellExecute = false }).WaitForExit();
-            this._server = Process.Start(new ProcessStartInfo("mono", "stubs/ApiServer/bin/Debug/ApiServer.exe --port 0 --hosts stubs/ApiServer/hosts.txt --pfx "
-                + Path.Combine(State, "server.pfx") + " --postlog " + Path.Combine(State, "postactions.log"))
-            { WorkingDirectory = Root, UseShellExecute = false, RedirectStandardOutput = true });
+            this._server = StandIn.StartApiServer(State, out this.Proxy);
             try
             {
-                this.Proxy = "http://" + this._server.StandardOutput.ReadLine().Split(' ')[1];
                 this.Start();
             }
             catch
@@ -65,18 +61,7 @@ namespace IXDANIX.Tests
             IXDANIXConfigCache.Instance.Config.ClientProxyUrl = this.Proxy;
             NetworkHelper.IsConnected = true;
 
-            var ready = new ManualResetEvent(false);
-            var ui = new Thread(() =>
-            {
-                Prompter.Context = new WindowsFormsSynchronizationContext();
-                this.Helper = new IXDANIXHelper();
-                ready.Set();
-                Application.Run();
-            });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.IsBackground = true;
-            ui.Start();
-            ready.WaitOne();
+            StandIn.StartUiThread(() => this.Helper = new IXDANIXHelper());
             this.Helper.EngageSecondChance();
         }
 
