@@ -116,7 +116,7 @@ namespace ApiServer
                 case "disposition":
                     var dReq = DispositionRequest.Parser.ParseFrom(body);
                     var host = HostOf(dReq.Url);
-                    var reply = new DispositionReply { Url = dReq.Url, UrlInfo = new DispositionReply.Types.URLInfo { Host = host }, AdminDisposition = Disposition.DispNone, Kb4Disposition = Lookup(host) };
+                    var reply = new DispositionReply { Url = dReq.Url, UrlInfo = new DispositionReply.Types.URLInfo { Host = host }, AdminDisposition = Disposition.DispNone, Kb4Disposition = host.Length == 0 ? Disposition.DispInvalid : Lookup(host) };
                     Console.Error.WriteLine("POST /disposition {0} -> {1}", dReq.Url, reply.Kb4Disposition);
                     Write(s, 200, "application/octet-stream", reply.ToByteArray(), close);
                     break;

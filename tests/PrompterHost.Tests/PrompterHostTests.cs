@@ -76,12 +76,13 @@ namespace PrompterHost.Tests
         }
 
         [Fact]
-        public void KnownGoodUrlIsAnsweredAtOnceWithTheUrl()
+        public void KnownGoodAndInvalidUrlsAreAnsweredAtOnceWithTheUrl()
         {
             var url = "https://www.example.com/" + Guid.NewGuid();
 
             Assert.Equal(Reply(url, 7, 3), Ask("{\"targetURL\":\"" + url + "\",\"tabId\":7,\"parentTabId\":3}"));
             Assert.Contains("\"url\": \"" + url + "\", \"kb4Disposition\": \"DISP_KNOWN_GOOD\"", File.ReadAllText(Path.Combine(ApiServer.State, "postactions.log")));
+            Assert.Equal(Reply("not a url", 4, 1), Ask("{\"targetURL\":\"not a url\",\"tabId\":4,\"parentTabId\":1}"));
         }
 
         [Fact]
