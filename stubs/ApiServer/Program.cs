@@ -116,7 +116,7 @@ namespace ApiServer
                 case "disposition":
                     var dReq = DispositionRequest.Parser.ParseFrom(body);
                     var host = HostOf(dReq.Url);
-                    var reply = new DispositionReply { Url = dReq.Url, UrlInfo = new DispositionReply.Types.URLInfo { Host = host }, AdminDisposition = Disposition.DispNone, Kb4Disposition = host.Length == 0 ? Disposition.DispInvalid : Lookup(host) };
+                    var reply = new DispositionReply { Url = dReq.Url, UrlInfo = new DispositionReply.Types.URLInfo { Host = host }, AdminDisposition = Disposition.DispNone, Kb4Disposition = Lookup(host) };
                     Console.Error.WriteLine("POST /disposition {0} -> {1}", dReq.Url, reply.Kb4Disposition);
                     Write(s, 200, "application/octet-stream", reply.ToByteArray(), close);
                     break;
@@ -144,8 +144,12 @@ namespace ApiServer
 
         static Disposition Lookup(string host)
         {
+            if (host.Length == 0)
+            {
+                return Disposition.DispInvalid;
+            }
             var hit = File.ReadAllLines(hostsFile).Select(l => l.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
-                .Where(p => p.Length == 2 && !p[0].StartsWith("#") && host.Length > 0 && (host == p[1].ToLowerInvariant() || host.EndsWith("." + p[1].ToLowerInvariant())))
+                .Where(p => p.Length == 2 && !p[0].StartsWith("#") && (host == p[1].ToLowerInvariant() || host.EndsWith("." + p[1].ToLowerInvariant())))
                 .OrderByDescending(p => p[1].Length).FirstOrDefault();
             switch (hit?[0])
             {
