@@ -40,7 +40,7 @@ namespace QuadaVia.SecondChance.TrayComm
         protected void EventsProcessorActionEvent(EventsProcessorEventArgs e)
         {
             // Throws NullReferenceException when nothing is subscribed; inside DoWork the catch
-            // logs it and that batch is lost.
+            // logs it and the batch stays to be raised at the next wakeup.
             OnEventsProcessorActionEvent(this, e);
         }
 
@@ -122,12 +122,13 @@ namespace QuadaVia.SecondChance.TrayComm
         private void DoWork()
         {
             List<SecondChanceOutlookSuspendEntry> suspendList = new List<SecondChanceOutlookSuspendEntry>();
-            while (_isContinueEventsProcessorMonitor)
+            // A worker replaced by a later StartController leaves once its wait returns.
+            while (_isContinueEventsProcessorMonitor && _eventsProcessorControllerThread == Thread.CurrentThread)
             {
                 try
                 {
                     // The argument 0 asks the native side not to reset the event itself; it is
-                    // reset after the entries are read.
+                    // reset before the entries are read.
                     long result = SCWrapper.WaitForSecChanceOutlookSuspEvent(0);
                     if (result >= 0)
                     {
@@ -135,10 +136,10 @@ namespace QuadaVia.SecondChance.TrayComm
                         // native list map is emptied as it is read.
                         SecondChanceOutlookSuspendEntry[] outlookProcessList = new SecondChanceOutlookSuspendEntry[1000];
 
-                        int retvalue = SCWrapper.GetEntriesFromSecondChanceSuspendListMap(outlookProcessList, outlookProcessList.Length, 1);
-                        // The reset comes after the read; an event signalled between the read and
-                        // the reset is cleared without its entries being read on that pass.
+                        // The reset comes before the read, so an event signalled during the read
+                        // stays set and its entries are read on the next pass.
                         SCWrapper.ResetSecChanceOutlookSuspEvent();
+                        int retvalue = SCWrapper.GetEntriesFromSecondChanceSuspendListMap(outlookProcessList, outlookProcessList.Length, 1);
 
                         if (retvalue > 0)
                         {

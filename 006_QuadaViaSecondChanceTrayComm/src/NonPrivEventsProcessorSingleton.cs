@@ -41,7 +41,7 @@ namespace QuadaVia.SecondChance.TrayComm
         protected void NonPrivEventsProcessorActionEvent(EventsProcessorEventArgs e)
         {
             // Throws NullReferenceException when nothing is subscribed; inside DoWork the catch
-            // logs it and that batch is lost.
+            // logs it and the batch stays to be raised with the next results.
             OnNonPrivEventsProcessorActionEvent(this, e);
         }
 
@@ -116,7 +116,8 @@ namespace QuadaVia.SecondChance.TrayComm
             // every pass.
             SecondChanceOutlookSuspendEntry[] entries = new SecondChanceOutlookSuspendEntry[100];
             List<SecondChanceOutlookSuspendEntry> suspendList = new List<SecondChanceOutlookSuspendEntry>();
-            while (_isContinueEventsProcessorMonitor)
+            // A worker replaced by a later StartController leaves once its wait returns.
+            while (_isContinueEventsProcessorMonitor && _nonPrivEventsProcessorControllerThread == Thread.CurrentThread)
             {
                 try
                 {

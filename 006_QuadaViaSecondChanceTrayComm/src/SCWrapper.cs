@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
 using QuadaVia.SecondChance.Arsenal;
@@ -12,9 +13,8 @@ namespace QuadaVia.SecondChance.TrayComm
         public static extern UInt32 GetLastError();
 
         /// <summary>
-        /// SetLastError lets the failure code be read after a failed load; the separate
-        /// GetLastError import may not see that code, because the runtime can overwrite it in
-        /// between.
+        /// SetLastError lets the failure code be read after a failed load with
+        /// Marshal.GetLastWin32Error.
         /// </summary>
         [DllImport("kernel32", SetLastError = true)]
         static extern IntPtr LoadLibrary(string lpFileName);
@@ -92,20 +92,19 @@ namespace QuadaVia.SecondChance.TrayComm
         private static bool isSecondChanceMonitorOnline = false;
 
         /// <summary>
-        /// Loading the DLL first by relative path lets the later DllImport calls bind to this copy,
+        /// Loading the DLL first from the program's folder lets the later DllImport calls bind to this copy,
         /// chosen by process bitness.
         /// </summary>
         public static bool Initialize()
         {            
             if (!IsInitialized)
             {
-                // A relative path resolves against the current directory and the DLL search order,
-                // not necessarily the install folder.
-                string libpath = "Drivers/x64/Kb4CoreRsrc.dll";
+                // Resolved against the program's own folder, whatever the current directory is.
+                string libpath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Drivers/x64/Kb4CoreRsrc.dll");
                 if (!Environment.Is64BitProcess)
                 {
                     //We are running as a 32 bit process
-                    libpath = "Drivers/x32/KB4CoreRsrc.dll";
+                    libpath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Drivers/x32/KB4CoreRsrc.dll");
                 }
                 int count = 0;
                 // Up to six tries, one second apart: the break comes after the try where count was
@@ -120,7 +119,7 @@ namespace QuadaVia.SecondChance.TrayComm
                     }
                     else
                     {
-                        UInt32 exceptionCode = GetLastError();
+                        int exceptionCode = Marshal.GetLastWin32Error();
                         Logger.Instance.Message("Load failed - {0}", exceptionCode);
                     }
                     Thread.Sleep(1000);
@@ -156,6 +155,7 @@ namespace QuadaVia.SecondChance.TrayComm
                             {
                                 Logger.Instance.Message("EngageMonitor ok");
                                 isSecondChanceMonitorOnline = true;
+                                isDriverInitialized = true;
                                 IsDriverEngaged = true;
                             }
                             else
@@ -207,12 +207,13 @@ namespace QuadaVia.SecondChance.TrayComm
                         {
                             ActivateSecondChanceDriver(0);
                             EngageMonitoringThread(0);
+                            isSecondChanceMonitorOnline = false;
                         }
-                        // isDriverInitialized is never set in this file, so
-                        // CloseSecondChanceEngine is not reached here.
+                        // Set by a successful Engage, so the engine is closed here.
                         if (isDriverInitialized)
                         {
                             CloseSecondChanceEngine();
+                            isDriverInitialized = false;
                         }
                     }
                     catch (SEHException see)

@@ -2,6 +2,7 @@
    reached through <dllmap dll="i:kernel32.dll" target="libk32stub.so" os="!windows"/> in the exe's config.
    Structs as SystemInfoHelper declares them; values from uname and sysconf. */
 #include <dlfcn.h>
+#include <errno.h>
 #include <stdint.h>
 #include <stdio.h>
 #include <string.h>
@@ -36,6 +37,7 @@ void *LoadLibraryA(const char *name)
 {
     void *h = name ? dlopen(name, RTLD_NOW) : NULL;
     lastError = h ? 0 : 126;
+    errno = lastError; /* Mono reads errno for SetLastError = true imports */
     return h;
 }
 

@@ -13,6 +13,7 @@ using QuadaVia.SecondChance.Arsenal.Ammo;
 using QuadaVia.SecondChance.Arsenal.Configuration;
 using QuadaVia.SecondChance.CommLink;
 using QuadaVia.SecondChance.IXDANIX;
+using QuadaVia.SecondChance.TrayComm;
 using Tests.Shared;
 using Xunit;
 
@@ -62,6 +63,8 @@ namespace IXDANIX.Tests
             NetworkHelper.IsConnected = true;
 
             StandIn.StartUiThread(() => this.Helper = new IXDANIXHelper());
+            // Engaged from another folder than the one holding Drivers/, as a helper started elsewhere is.
+            Directory.SetCurrentDirectory(State);
             this.Helper.EngageSecondChance();
         }
 
@@ -174,6 +177,26 @@ namespace IXDANIX.Tests
             Assert.Equal("T", StateOf(p));
             Prompter.Context.Send(s => ((Button)popup.Controls.Find("btnTBT", true)[0]).PerformClick(), null);
             Assert.True(Wait(() => StateOf(p) == "Z" || StateOf(p) == "gone"));
+        }
+
+        [Fact]
+        public void IeMonitorRestartedDuringItsWaitLeavesOneWorker()
+        {
+            Func<int> workers = () => Directory.GetDirectories("/proc/self/task").Count(t =>
+            {
+                try
+                {
+                    return File.ReadAllText(Path.Combine(t, "comm")).StartsWith("IE_Events");
+                }
+                catch (IOException)
+                {
+                    return false;
+                }
+            });
+            Assert.Equal(1, workers());
+            NonPrivEventsProcessorSingleton.Instance.StopController();
+            NonPrivEventsProcessorSingleton.Instance.StartController();
+            Assert.True(Wait(() => workers() == 1));
         }
 
         [Fact]
