@@ -108,6 +108,7 @@ namespace QuadaVia.SecondChance.IXDANIX
             Logger.Instance.Message("Stopping EventsProcessor Controller");
             if (_EventProcessorControllerThread != null && _EventProcessorControllerThread.ThreadState != System.Threading.ThreadState.Stopped)
             {
+                _isShutdown = true;
                 _events[SHUTDOWN_REQUEST_EVENT_ID].Set();
                 // Gives the worker three seconds to finish its current prompt and see the signal
                 // before it is aborted.

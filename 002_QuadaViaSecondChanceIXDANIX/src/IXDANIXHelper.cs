@@ -357,7 +357,7 @@ namespace QuadaVia.SecondChance.IXDANIX
                                 EngageSecondChance();
                                 if (!IsSecondChanceEngaged)
                                 {
-                                    _isShutdown = true;
+                                    Shutdown();
                                 }
                             }
                             if (_isShutdown) break;
@@ -420,6 +420,9 @@ namespace QuadaVia.SecondChance.IXDANIX
                 if (SCWrapper.Engage() == false)
                 {
                     Logger.Instance.Error("Error engaging Second Chance Driver, aborting...");
+                    _eventsProcessorController.StopController();
+                    EventsProcessorSingleton.Instance.StopController();
+                    NonPrivEventsProcessorSingleton.Instance.StopController();
                     IsSecondChanceEngaged = false;
                 }
                 else
@@ -543,6 +546,7 @@ namespace QuadaVia.SecondChance.IXDANIX
             {
                 _eventsProcessorController.StopController();
                 EventsProcessorSingleton.Instance.StopController();
+                NonPrivEventsProcessorSingleton.Instance.StopController();
 
                 SCWrapper.DisEngage();
 
