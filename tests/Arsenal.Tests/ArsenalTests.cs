@@ -118,6 +118,19 @@ namespace Arsenal.Tests
                 Assert.Equal(TimeSpan.FromMinutes(120).Ticks, RegistryAssistant.GetUpdTimeInTicks());
                 sc.DeleteValue("UpdTimeInMinutes", false);
             }
+
+            // Mono keeps HKLM in /etc/mono/registry: with the vendor key set aside the default holds.
+            string vendor = "/etc/mono/registry/LocalMachine/software/quadavia";
+            string aside = vendor + "-" + Guid.NewGuid().ToString("N");
+            Directory.Move(vendor, aside);
+            try
+            {
+                Assert.Equal(TimeSpan.FromMinutes(120).Ticks, RegistryAssistant.GetUpdTimeInTicks());
+            }
+            finally
+            {
+                Directory.Move(aside, vendor);
+            }
         }
 
         [Fact]

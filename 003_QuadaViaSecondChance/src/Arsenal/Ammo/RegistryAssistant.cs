@@ -366,12 +366,14 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
                         }
                         catch (System.Exception ex)
                         {
+                            timeInMins = 120;
                             Logger.Instance.Error(ex, "Error reading Second Chance under HKLM.");
                         }
                         kbe4key.Close();
                     }
                     catch
                     {
+                        timeInMins = 120;
                         Logger.Instance.Error("Error reading QuadaVia under HKLM.");
                     }
                 }
