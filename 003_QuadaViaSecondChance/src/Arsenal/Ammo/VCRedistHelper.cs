@@ -40,10 +40,9 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
             
             try
             {
-                // The key is opened with full control. If access is refused, the exception is
-                // logged and the runtime is reported as not installed, which leads to a reinstall
-                // attempt.
-                using (RegistryKey vcredistKey = rk.OpenSubKey(redistKey, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl))
+                // The key is opened read-only. If access is refused, the exception is logged and
+                // the runtime is reported as not installed, which leads to a reinstall attempt.
+                using (RegistryKey vcredistKey = rk.OpenSubKey(redistKey, RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ReadKey))
                 {
                     if (vcredistKey != null)
                     {
@@ -85,7 +84,7 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
             Boolean result = false;
 
             // Unlike the x86 check, an exception here is not caught and goes to the caller.
-            using (RegistryKey vcredistKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Default).OpenSubKey(@"Software\Microsoft\VisualStudio\14.0\VC\Runtimes", RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl))
+            using (RegistryKey vcredistKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Default).OpenSubKey(@"Software\Microsoft\VisualStudio\14.0\VC\Runtimes", RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ReadKey))
             {
                 if (vcredistKey != null)
                 {
