@@ -42,24 +42,26 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
             {
                 // The key is opened read-only. If access is refused, the exception is logged and
                 // the runtime is reported as not installed, which leads to a reinstall attempt.
+                using (rk)
                 using (RegistryKey vcredistKey = rk.OpenSubKey(redistKey, RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ReadKey))
                 {
                     if (vcredistKey != null)
                     {
                         try
                         {
-                            RegistryKey x86Key = vcredistKey.OpenSubKey("x86");
-
-                            if (x86Key != null)
+                            using (RegistryKey x86Key = vcredistKey.OpenSubKey("x86"))
                             {
-                                Object data = x86Key.GetValue("Installed");
-                                if (data != null)
+                                if (x86Key != null)
                                 {
-                                    // The Installed value must be exactly the number 1; any other
-                                    // value or a missing value counts as not installed.
-                                    if (data.ToString() == "1")
+                                    Object data = x86Key.GetValue("Installed");
+                                    if (data != null)
                                     {
-                                        result = true;
+                                        // The Installed value must be exactly the number 1; any other
+                                        // value or a missing value counts as not installed.
+                                        if (data.ToString() == "1")
+                                        {
+                                            result = true;
+                                        }
                                     }
                                 }
                             }
@@ -84,22 +86,24 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
             Boolean result = false;
 
             // Unlike the x86 check, an exception here is not caught and goes to the caller.
-            using (RegistryKey vcredistKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Default).OpenSubKey(@"Software\Microsoft\VisualStudio\14.0\VC\Runtimes", RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ReadKey))
+            using (RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Default))
+            using (RegistryKey vcredistKey = baseKey.OpenSubKey(@"Software\Microsoft\VisualStudio\14.0\VC\Runtimes", RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ReadKey))
             {
                 if (vcredistKey != null)
                 {
                     try
                     {
-                        RegistryKey x64Key = vcredistKey.OpenSubKey("x64");
-
-                        if (x64Key != null)
+                        using (RegistryKey x64Key = vcredistKey.OpenSubKey("x64"))
                         {
-                            Object data = x64Key.GetValue("Installed");
-                            if (data != null)
+                            if (x64Key != null)
                             {
-                                if (data.ToString() == "1")
+                                Object data = x64Key.GetValue("Installed");
+                                if (data != null)
                                 {
-                                    result = true;
+                                    if (data.ToString() == "1")
+                                    {
+                                        result = true;
+                                    }
                                 }
                             }
                         }
@@ -161,6 +165,7 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
                     timeout = WaitHandle.WaitAny(autoResetEventArray, new TimeSpan(0, 0, 0, 5, 0), false);
                 }
                 while (timeout == 258);
+                px86.Dispose();
 
                 if (!_isSuccess)
                 {
@@ -213,6 +218,7 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
                         timeout = WaitHandle.WaitAny(autoResetEventArray, new TimeSpan(0, 0, 0, 5, 0), false);
                     }
                     while (timeout == 258);
+                    px64.Dispose();
                     if (!_isSuccess)
                     {
                         do
