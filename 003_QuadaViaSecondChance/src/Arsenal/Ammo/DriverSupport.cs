@@ -436,6 +436,7 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
                     success = false;
                 }
             }
+            client.Dispose();
             return success;
         }
 
