@@ -49,21 +49,21 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
                     {
                         try
                         {
-                            using (RegistryKey x86Key = vcredistKey.OpenSubKey("x86"))
+                            RegistryKey x86Key = vcredistKey.OpenSubKey("x86");
+
+                            if (x86Key != null)
                             {
-                                if (x86Key != null)
+                                Object data = x86Key.GetValue("Installed");
+                                if (data != null)
                                 {
-                                    Object data = x86Key.GetValue("Installed");
-                                    if (data != null)
+                                    // The Installed value must be exactly the number 1; any other
+                                    // value or a missing value counts as not installed.
+                                    if (data.ToString() == "1")
                                     {
-                                        // The Installed value must be exactly the number 1; any other
-                                        // value or a missing value counts as not installed.
-                                        if (data.ToString() == "1")
-                                        {
-                                            result = true;
-                                        }
+                                        result = true;
                                     }
                                 }
+                                x86Key.Close();
                             }
                         }
                         catch (Exception ex)
@@ -93,19 +93,19 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
                 {
                     try
                     {
-                        using (RegistryKey x64Key = vcredistKey.OpenSubKey("x64"))
+                        RegistryKey x64Key = vcredistKey.OpenSubKey("x64");
+
+                        if (x64Key != null)
                         {
-                            if (x64Key != null)
+                            Object data = x64Key.GetValue("Installed");
+                            if (data != null)
                             {
-                                Object data = x64Key.GetValue("Installed");
-                                if (data != null)
+                                if (data.ToString() == "1")
                                 {
-                                    if (data.ToString() == "1")
-                                    {
-                                        result = true;
-                                    }
+                                    result = true;
                                 }
                             }
+                            x64Key.Close();
                         }
                     }
                     catch (Exception ex)
