@@ -310,6 +310,7 @@ namespace QuadaVia.SecondChance.CommLink
                         dReply.Kb4Disposition = Disposition.DispNone;
                         dReply.UrlInfo = new DispositionReply.Types.URLInfo();
                         dReply.UrlInfo.Host = tempurl;
+                        dReply.Url = tempurl;
 
                         Logger.Instance.Message(
                             "Off-Line, Disposition Reply crafted manually to be 'Unknown' to force a prompt.... {0}",

@@ -94,9 +94,9 @@ namespace CommLink.Tests
 
         /// <summary>
         /// Runs the Edge path on a worker, answers the prompt with the named button, and returns
-        /// the banner it showed and the decision.
+        /// the banner it showed, the decision and the link it showed.
         /// </summary>
-        private static Tuple<string, bool> Answer(GenericPromptData gpd, string button)
+        private static Tuple<string, bool, string> Answer(GenericPromptData gpd, string button)
         {
             bool allowed = true;
             var worker = new Thread(() => allowed = Prompter.HandlePromptEvent4Edge(gpd));
@@ -104,9 +104,10 @@ namespace CommLink.Tests
             BrowserMacroPopup popup = WaitForPopup();
             Assert.NotNull(popup);
             string banner = Text(popup, "lblHeaderBanner");
+            string link = Text(popup, "lblMessage");
             Prompter.Context.Send(s => ((Button)popup.Controls.Find(button, true)[0]).PerformClick(), null);
             Assert.True(worker.Join(10000));
-            return Tuple.Create(banner, allowed);
+            return Tuple.Create(banner, allowed, link);
         }
 
         [Fact]
@@ -151,6 +152,7 @@ namespace CommLink.Tests
             var answer = Answer(Edge("https://www.example.com/offline"), "btnTBT");
             Assert.Equal(IXDANIXConfigCache.Instance.Config.UnkMessageBannerText, answer.Item1);
             Assert.False(answer.Item2);
+            Assert.Equal("https://www.example.com/offline", answer.Item3);
         }
 
         [Fact]
