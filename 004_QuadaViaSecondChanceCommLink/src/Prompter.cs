@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -25,7 +26,7 @@ namespace QuadaVia.SecondChance.CommLink
         public static event OnPromptResponseEventHandler OnPromptResponseEvent;
         public static SynchronizationContext Context { get; set; }
 
-        private static Dictionary<int, int> mapEdgeProcessingResultsPerTab = new Dictionary<int, int>();
+        private static ConcurrentDictionary<int, int> mapEdgeProcessingResultsPerTab = new ConcurrentDictionary<int, int>();
 
         private static WhoAmI whoAmI = new WhoAmI();
 
@@ -147,7 +148,7 @@ namespace QuadaVia.SecondChance.CommLink
         {
             if (!mapEdgeProcessingResultsPerTab.ContainsKey(gpd.tabId))
             {
-                mapEdgeProcessingResultsPerTab.Add(
+                mapEdgeProcessingResultsPerTab.TryAdd(
                     gpd.tabId,
                     0);
 
@@ -161,13 +162,15 @@ namespace QuadaVia.SecondChance.CommLink
 
                 if (mapEdgeProcessingResultsPerTab[gpd.tabId] == 1)
                 {
-                    mapEdgeProcessingResultsPerTab.Remove(
-                        gpd.tabId);
+                    mapEdgeProcessingResultsPerTab.TryRemove(
+                        gpd.tabId,
+                        out _);
                     return true;
                 }
 
-                mapEdgeProcessingResultsPerTab.Remove(
-                    gpd.tabId);
+                mapEdgeProcessingResultsPerTab.TryRemove(
+                    gpd.tabId,
+                    out _);
                 return false;
             }
 
