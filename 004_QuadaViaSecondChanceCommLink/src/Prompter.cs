@@ -850,6 +850,9 @@ namespace QuadaVia.SecondChance.CommLink
                     whoAmI.UserGuid = "00";
                     whoAmI.LoginName = "Unknown-2";
                     whoAmI.DisplayName = "Unknown-2";
+                    person.Guid = whoAmI.UserGuid;
+                    person.LoginName = whoAmI.LoginName;
+                    person.DisplayName = whoAmI.DisplayName;
                     actionRequest.User = person;
                 }
 
@@ -984,18 +987,20 @@ namespace QuadaVia.SecondChance.CommLink
         private static string getCommandLines(
             int processID)
         {
-            var commandLines = new ManagementObjectSearcher(
+            using (var commandLines = new ManagementObjectSearcher(
                 "SELECT CommandLine FROM Win32_Process WHERE ProcessId = " +
-                processID);
-
-            var cmdLn = "";
-
-            foreach (var commandLine in commandLines.Get())
+                processID))
+            using (var results = commandLines.Get())
             {
-                cmdLn += (string) commandLine["CommandLine"];
-            }
+                var cmdLn = "";
 
-            return cmdLn;
+                foreach (var commandLine in results)
+                {
+                    cmdLn += (string) commandLine["CommandLine"];
+                }
+
+                return cmdLn;
+            }
         }
 
         private static string[] parseCommandLine(
@@ -1219,7 +1224,7 @@ namespace QuadaVia.SecondChance.CommLink
             IXDANIXConfigCache.Instance.Config.ShowPromptOptionEnum =
                 (ShowPromptOptionsEnum)rpcSettings.ShowPromptOptions;
 
-            rpcSettings.ClientProxy = new Settings.Types.ClientProxy();
+            rpcSettings.ClientProxy = rpcSettings.ClientProxy ?? new Settings.Types.ClientProxy();
             IXDANIXConfigCache.Instance.Config.ClientProxyUrl = rpcSettings.ClientProxy.Url;
 
             IXDANIXConfigCache.Instance.Save();
