@@ -98,16 +98,20 @@ namespace QuadaVia.SecondChance.CommLink
 
                             // A single-character result (strLen of 1 or less) is treated as no
                             // user, so the "SYSTEM" name and the "0"/"Unknown" defaults stay in
-                            // place.
-                            if (WTSQuerySessionInformation(IntPtr.Zero, p.SessionId, WtsInfoClass.WTSUserName, out buffer, out strLen) && strLen > 1)
+                            // place; its buffer is still freed.
+                            bool queried = WTSQuerySessionInformation(IntPtr.Zero, p.SessionId, WtsInfoClass.WTSUserName, out buffer, out strLen);
+                            if (queried && strLen > 1)
                             {
                                 UserName = Marshal.PtrToStringAnsi(buffer);
                                 // The WTS buffer is freed right after copying, before the second
                                 // query reuses the buffer variable.
                                 WTSFreeMemory(buffer);
-                                if (WTSQuerySessionInformation(IntPtr.Zero, p.SessionId, WtsInfoClass.WTSDomainName, out buffer, out strLen) && strLen > 1)
+                                if (WTSQuerySessionInformation(IntPtr.Zero, p.SessionId, WtsInfoClass.WTSDomainName, out buffer, out strLen))
                                 {
-                                    DomainName = Marshal.PtrToStringAnsi(buffer);
+                                    if (strLen > 1)
+                                    {
+                                        DomainName = Marshal.PtrToStringAnsi(buffer);
+                                    }
                                     WTSFreeMemory(buffer);
                                 }
 
@@ -167,6 +171,10 @@ namespace QuadaVia.SecondChance.CommLink
                                         }
                                     }
                                 }
+                            }
+                            else if (queried)
+                            {
+                                WTSFreeMemory(buffer);
                             }
                             // The loop stops at the first process found in our own session, even
                             // when no user name came back for it. Other processes of the same name
