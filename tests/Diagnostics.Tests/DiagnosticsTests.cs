@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -48,6 +49,31 @@ public class DiagnosticsTests
         List<string> shown = Run("1001", "someone@else.example", "");
         Assert.Equal(new[] { "Email address error" }, shown);
         Assert.False(Directory.Exists(Path.Combine(hd, "comments")));
+    }
+
+    [Fact]
+    public void RunsFromAnotherWorkingDirectory()
+    {
+        // The exe without the two libraries it writes out, started from an unrelated folder.
+        // ZendeskApi_v2 must be there already: Mono loads the types of GarbeTo's fields before Main.
+        string hd = Helpdesk(), app = hd + "-app", cwd = hd + "-cwd";
+        Directory.CreateDirectory(app);
+        Directory.CreateDirectory(cwd);
+        string bin = AppDomain.CurrentDomain.BaseDirectory;
+        foreach (string f in Directory.GetFiles(bin, "System.*.dll").Concat(new[] { "QuadaVia.SecondChance.Diagnostics.exe", "ZendeskApi_v2.dll" }.Select(n => Path.Combine(bin, n))))
+            File.Copy(f, Path.Combine(app, Path.GetFileName(f)));
+        // On a display of its own, away from this process's forms: accept the EULA, fill the
+        // ticket and email, Run, and stop the tool once the comment is there.
+        string comment = Path.Combine(hd, "comments", "1001_1.json");
+        var psi = new ProcessStartInfo("timeout", "90 xvfb-run -a sh -c 'mono " + Path.Combine(app, "QuadaVia.SecondChance.Diagnostics.exe") + " & " +
+            "xdotool search --sync --onlyvisible --name \"Licence Agreement\" windowfocus --sync key Return && sleep 1 && " +
+            "xdotool search --sync --onlyvisible --name \"Diagnostics Tool\" windowfocus --sync type 1001 && xdotool key Tab && xdotool type pat@customer.example && xdotool key alt+r; " +
+            "for i in $(seq 60); do [ -f " + comment + " ] && break; sleep 0.5; done; kill $!'") { WorkingDirectory = cwd, UseShellExecute = false };
+        psi.EnvironmentVariables["ZENDESK_HELPDESK_DIR"] = hd;
+        Process.Start(psi).WaitForExit();
+        Directory.Delete(app, true);
+        Directory.Delete(cwd, true);
+        Assert.True(File.Exists(comment));
     }
 
     private static string Helpdesk()
