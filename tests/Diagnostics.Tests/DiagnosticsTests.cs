@@ -40,6 +40,13 @@ public class DiagnosticsTests
         Assert.Equal((byte)'P', Convert.FromBase64String((string)upload["FileData"])[0]);
         Assert.False(Directory.Exists(new SCDiagsGatherer().TempDirectoryPath));
         Assert.Equal(new[] { "QuadaVia Diagnostics" }, shown);
+
+        // A helpdesk that cannot store the upload: Run reports the failure, not success.
+        File.WriteAllText(Path.Combine(Helpdesk(), "uploads"), "");
+        Run("1001", "pat@customer.example", "");
+        string temp = new SCDiagsGatherer().TempDirectoryPath;
+        Assert.Contains("Error in btnSend_Click", File.ReadAllText(Path.Combine(temp, "KB4SCDiag.log")));
+        Directory.Delete(temp, true);
     }
 
     [Fact]
@@ -49,6 +56,9 @@ public class DiagnosticsTests
         List<string> shown = Run("1001", "someone@else.example", "");
         Assert.Equal(new[] { "Email address error" }, shown);
         Assert.False(Directory.Exists(Path.Combine(hd, "comments")));
+        // A ticket without a requester is refused the same way.
+        File.WriteAllText(Path.Combine(hd, "tickets", "1002.json"), "{\"Id\":1002,\"CustomFields\":[{\"Id\":48451907,\"Value\":\"secondchance\"}]}");
+        Assert.Equal(new[] { "Email address error" }, Run("1002", "pat@customer.example", ""));
     }
 
     [Fact]

@@ -203,7 +203,7 @@ namespace QuadaVia.SecondChance.Diagnostics
                     if (rbFtpYes.Checked)
                     {
                         MessageBox.Show(this, string.Format("Diagnostics successfully completed.{0}Your support representative will automatically receive notification.{0}A copy is saved at {1}",
-                            Environment.NewLine, gatherer.TempDirectoryPath),
+                            Environment.NewLine, gatherer.SupportPath),
                             "QuadaVia Diagnostics", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     else
@@ -283,6 +283,7 @@ namespace QuadaVia.SecondChance.Diagnostics
                 catch (Exception ex)
                 {
                     writeLog("Failed to create zip: " + ex.Message);
+                    throw;
                 }
             }
         }
@@ -392,13 +393,21 @@ namespace QuadaVia.SecondChance.Diagnostics
                 return returnValue;
             }
 
-            //Collect ticket requester ID
-            long requesterId = long.Parse(_ticketResponse.Ticket.RequesterId.ToString());
-            //Compare the requester ID email with one entered by the user.
-            //If they don't match, error and close
-            if (api.Users.GetUser(requesterId).User.Email.ToLower() != txtEmail.Text.Trim().ToLower())
+            try
             {
-                MessageBox.Show("Email address not associated with this ticket. Please try again.", "Email address error", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                //Collect ticket requester ID
+                long requesterId = long.Parse(_ticketResponse.Ticket.RequesterId.ToString());
+                //Compare the requester ID email with one entered by the user.
+                //If they don't match, error and close
+                if (api.Users.GetUser(requesterId).User.Email.ToLower() != txtEmail.Text.Trim().ToLower())
+                {
+                    MessageBox.Show("Email address not associated with this ticket. Please try again.", "Email address error", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    return returnValue;
+                }
+            }
+            catch
+            {
+                MessageBox.Show("The email address of this ticket could not be checked, please try again.\nIf this persists, please contact QuadaVia support.", "Email address error", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return returnValue;
             }
             returnValue = true;
