@@ -89,13 +89,13 @@ namespace QuadaVia.SecondChance.Diagnostics
                 if (Environment.Is64BitOperatingSystem)
                 {
                     // Each source is read in its own try, so a failure skips only that source.
-                    // Full-control access is requested and can be refused; a missing key opens as
-                    // null and throws inside ProcessHive. Both are swallowed.
+                    // Keys are opened read-only; a missing key opens as null and throws inside
+                    // ProcessHive, which is swallowed.
                     try
                     {
                         using (RegistryKey root64 = RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, RegistryView.Registry64))
                         using (RegistryKey regKey64 = root64.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall",
-                                RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl))
+                                RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ReadKey))
                         {
                             this.ProcessHive(regKey64, "64", sw);
                         }
@@ -107,7 +107,7 @@ namespace QuadaVia.SecondChance.Diagnostics
                         // process itself runs as 32-bit.
                         using (RegistryKey root32 = RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, RegistryView.Default))
                         using (RegistryKey regKey32 = root32.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall",
-                                RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl))
+                                RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ReadKey))
                         {
                             this.ProcessHive(regKey32, "32", sw);
                         }
@@ -122,7 +122,7 @@ namespace QuadaVia.SecondChance.Diagnostics
                         // HKLM ones.
                         using (RegistryKey root64 = RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.CurrentUser, RegistryView.Registry64))
                         using (RegistryKey regKey64 = root64.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall",
-                                RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl))
+                                RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ReadKey))
                         {
                             this.ProcessHive(regKey64, "64", sw);
                         }
@@ -131,7 +131,7 @@ namespace QuadaVia.SecondChance.Diagnostics
                     try {
                         using (RegistryKey root32 = RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.CurrentUser, RegistryView.Default))
                         using (RegistryKey regKey32 = root32.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall",
-                                RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl))
+                                RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ReadKey))
                         {
                             this.ProcessHive(regKey32, "32", sw);
                         }
@@ -147,7 +147,7 @@ namespace QuadaVia.SecondChance.Diagnostics
                     {
                         using (RegistryKey root32 = RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, RegistryView.Default))
                         using (RegistryKey regKey32 = root32.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall",
-                                RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl))
+                                RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ReadKey))
                         {
                             this.ProcessHive(regKey32, "32", sw);
                         }
@@ -159,7 +159,7 @@ namespace QuadaVia.SecondChance.Diagnostics
                     {
                         using (RegistryKey root32 = RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.CurrentUser, RegistryView.Default))
                         using (RegistryKey regKey32 = root32.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall",
-                                RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl))
+                                RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ReadKey))
                         {
                             this.ProcessHive(regKey32, "32", sw);
                         }
@@ -185,7 +185,7 @@ namespace QuadaVia.SecondChance.Diagnostics
 
             foreach (string strSubKey in regKey.GetSubKeyNames())
             {
-                RegistryKey regSubKey = regKey.OpenSubKey(strSubKey);
+                using RegistryKey regSubKey = regKey.OpenSubKey(strSubKey);
                 PGM = regSubKey.GetValue("DisplayName") as string;
                 if (PGM != null)
                 {
@@ -212,7 +212,7 @@ namespace QuadaVia.SecondChance.Diagnostics
                         if (!this.pgmKey.Contains(regEntry))
                         {
                             this.pgmKey.Add(regEntry);
-                            sw.WriteLine(PGM + "," + VER + "," + DATE + "," + PUBLISHER + "," + bitness + "," + regSubKey.Name);
+                            sw.WriteLine("\"" + PGM.Replace("\"", "\"\"") + "\"," + VER + "," + DATE + ",\"" + PUBLISHER.Replace("\"", "\"\"") + "\"," + bitness + "," + regSubKey.Name);
                         }
                     }
                 }
@@ -233,7 +233,7 @@ namespace QuadaVia.SecondChance.Diagnostics
                 // cmd does the redirection because ipconfig prints to the console. The process is
                 // not waited on, so ipconfig.txt is still being written while later steps run.
                 string myArgs = "/c ipconfig /all > \"" + Path.Combine(this.TempDirectoryPath, @"ipconfig.txt") + "\"";
-                Process myProcess = new Process() { StartInfo = { FileName = @"cmd", WindowStyle = ProcessWindowStyle.Hidden, Arguments = myArgs } };
+                using Process myProcess = new Process() { StartInfo = { FileName = @"cmd", WindowStyle = ProcessWindowStyle.Hidden, Arguments = myArgs } };
                 myProcess.Start();
             }
             catch (Exception)
@@ -486,7 +486,7 @@ namespace QuadaVia.SecondChance.Diagnostics
                 // .nfo as finished.
                 string myArgs = "/c start /wait MSINFO32.exe /nfo \"" + Path.Combine(this.TempDirectoryPath, "msinfo32.nfo") + "\" /categories +all";
 
-                Process proc = new Process();
+                using Process proc = new Process();
                 proc.StartInfo.FileName = @"cmd";
                 proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 proc.StartInfo.CreateNoWindow = true;
