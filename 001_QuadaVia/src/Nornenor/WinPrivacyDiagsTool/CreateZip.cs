@@ -29,7 +29,7 @@ namespace Nornenor.WinPrivacyDiagsTool
             {
                 // Runs only with exactly two arguments: a target ending in .zip and an existing
                 // source directory.
-                if (Directory.Exists(args[1]) && args.Length == 2 && args[0].EndsWith(".zip"))
+                if (args.Length == 2 && Directory.Exists(args[1]) && args[0].EndsWith(".zip"))
                 {
                     // args[0] is where we will be putting the finished zip file
                     if (File.Exists(args[0]))
