@@ -4,7 +4,7 @@
 # Usage: prompter-request.sh URL [TABID] [PARENTTABID]   (needs a display, e.g. under xvfb-run -a)
 set -eu
 ROOT=$(cd "$(dirname "$0")/../.." && pwd)
-EXE=$ROOT/004_QuadaViaSecondChanceCommLink/PrompterHost/bin/Debug/QuadaVia.SecondChance.Prompter.exe
+EXE=$ROOT/src/QuadaVia/SecondChance/Prompter/bin/Debug/QuadaVia.SecondChance.Prompter.exe
 export LC_ALL=C MONO_IOMAP=all MONO_MANAGED_WATCHER=1
 json=$(printf '{"targetURL":"%s","tabId":%d,"parentTabId":%d}' "$1" "${2:-1}" "${3:-0}")
 n=${#json}

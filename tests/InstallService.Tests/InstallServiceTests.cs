@@ -15,7 +15,7 @@ namespace InstallService.Tests
     /// </summary>
     public class InstallServiceTests : IDisposable
     {
-        private static readonly string Bin = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../005_QuadaViaSecondChance/src/InstallService/bin/Debug"));
+        private static readonly string Bin = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../src/QuadaVia/SecondChance/InstallService/bin/Debug"));
         private const string Data = "/usr/share/QuadaVia", Cfg = Data + "/SecondChance/IXDANIXConfig.xml", Temp = Data + "/Temp";
         private static readonly string[] Files = { Cfg, Cfg + ".old.xml" };
         private readonly string[] saved = Files.Select(f => File.Exists(f) ? File.ReadAllText(f) : null).ToArray();

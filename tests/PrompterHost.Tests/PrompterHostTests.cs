@@ -28,7 +28,7 @@ namespace PrompterHost.Tests
 
     public class PrompterHostTests : IClassFixture<ApiServer>
     {
-        static readonly string Host = Path.Combine(ApiServer.Root, "004_QuadaViaSecondChanceCommLink/PrompterHost/bin/Debug/QuadaVia.SecondChance.Prompter.exe");
+        static readonly string Host = Path.Combine(ApiServer.Root, "src/QuadaVia/SecondChance/Prompter/bin/Debug/QuadaVia.SecondChance.Prompter.exe");
 
         public static Process Run(string file, string args, bool stdin = false)
         {
