@@ -143,11 +143,11 @@ namespace QuadaVia.SecondChance.TrayComm
             {
                 if (!IsDriverEngaged)
                 {
-                    bool isDriverActivated = false;
+                    bool isMonitorPrepared = false;
                     if (PrepareSecondChanceMonitor(MagicBag.GetInstallDir()) > 0)
                     {
                         Logger.Instance.Message("PrepareSecondChanceMonitor ok");
-                        isDriverActivated = true;
+                        isMonitorPrepared = true;
                         if (ActivateSecondChanceDriver(1) > 0)
                         {
                             Logger.Instance.Message("ActivateSecondChanceMonitor ok");
@@ -176,10 +176,10 @@ namespace QuadaVia.SecondChance.TrayComm
                     // again from prepare.
                     if (!isSecondChanceMonitorOnline)
                     {
-                        if (isDriverActivated)
+                        if (isMonitorPrepared)
                         {
                             CloseSecondChanceEngine();
-                            isDriverActivated = false;
+                            isMonitorPrepared = false;
                         }
                     }
                 }
