@@ -119,8 +119,8 @@ namespace QuadaVia.SecondChance.TrayComm
                     }
                     else
                     {
-                        int exceptionCode = Marshal.GetLastWin32Error();
-                        Logger.Instance.Message("Load failed - {0}", exceptionCode);
+                        int errorCode = Marshal.GetLastWin32Error();
+                        Logger.Instance.Message("Load failed - {0}", errorCode);
                     }
                     Thread.Sleep(1000);
                     if (count++ > 4)
