@@ -47,7 +47,7 @@ namespace QuadaVia.SecondChance.Rpc {
       return new CheckReply(this);
     }
 
-    /// <summary>Field number for the "endpoint_id" field.</summary>
+    /// <summary>Field number for the "endpointID" field.</summary>
     public const int EndpointIDFieldNumber = 1;
     private uint endpointID_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
