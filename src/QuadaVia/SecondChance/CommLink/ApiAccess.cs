@@ -195,7 +195,7 @@ namespace QuadaVia.SecondChance.CommLink
             return lUserInfo;
         }
 
-        private bool AcceptAllCertifications(object sender, X509Certificate certification, X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
+        private bool ValidateServerCertificate(object sender, X509Certificate certification, X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
         {
             // Returns true only when the chain and name checks raised no errors. Any error at all
             // rejects the connection.
@@ -231,7 +231,7 @@ namespace QuadaVia.SecondChance.CommLink
             string autoToken = null;
             // This is a process-wide setting, so it affects every other HTTPS call in the service
             // too. Certificates are accepted only when the platform reports no policy errors.
-            ServicePointManager.ServerCertificateValidationCallback = AcceptAllCertifications;
+            ServicePointManager.ServerCertificateValidationCallback = ValidateServerCertificate;
 
             WebResult lResult = new WebResult(true);
 
