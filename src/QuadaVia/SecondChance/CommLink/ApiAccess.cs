@@ -228,17 +228,17 @@ namespace QuadaVia.SecondChance.CommLink
         /// </summary>
         public WebResult ApiCall(ApiType apiType, Object data)
         {
-            string autoToken = null;
+            string authToken = null;
             // This is a process-wide setting, so it affects every other HTTPS call in the service
             // too. Certificates are accepted only when the platform reports no policy errors.
             ServicePointManager.ServerCertificateValidationCallback = ValidateServerCertificate;
 
             WebResult lResult = new WebResult(true);
 
-            autoToken = IXDANIXConfigCache.Instance.Config.AuthToken;
+            authToken = IXDANIXConfigCache.Instance.Config.AuthToken;
             // Only null fails here. An empty token is allowed through, which Register relies on
             // when it leaves out the auth header.
-            if (autoToken == null)
+            if (authToken == null)
             {
                 throw new ApplicationException("AuthToken not found!");
             }
@@ -295,7 +295,7 @@ namespace QuadaVia.SecondChance.CommLink
                         {
                             URL = "check";
                             // add auth header
-                            lClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", autoToken);
+                            lClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", authToken);
                             CheckRequest request = BuildCheckRequest();
 
                             using (MemoryStream stream = new MemoryStream())
@@ -308,7 +308,7 @@ namespace QuadaVia.SecondChance.CommLink
                     case ApiType.Disposition:
                         {
                             URL = "disposition";
-                            lClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", autoToken);
+                            lClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", authToken);
                             DispositionRequest request = (DispositionRequest)data;
                             using (MemoryStream stream = new MemoryStream())
                             {
@@ -320,7 +320,7 @@ namespace QuadaVia.SecondChance.CommLink
                     case ApiType.PostAction:
                         {
                             URL = "postaction";
-                            lClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", autoToken);
+                            lClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", authToken);
                             PostActionRequest request = (PostActionRequest)data;
                             using (MemoryStream stream = new MemoryStream())
                             {
@@ -334,10 +334,10 @@ namespace QuadaVia.SecondChance.CommLink
                             URL = "register";
                             // Registration may run before any token exists, so the header is sent
                             // only when the token is non-empty.
-                            if (autoToken.Length > 0)
+                            if (authToken.Length > 0)
                             {
                                 // add auth header
-                                lClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", autoToken);
+                                lClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", authToken);
                             }
                             // For Register, data must be the licence key string. The other typed
                             // cases cast data directly and throw InvalidCastException on a wrong
@@ -354,7 +354,7 @@ namespace QuadaVia.SecondChance.CommLink
                     case ApiType.Unregister:
                         {
                             URL = "unregister";
-                            lClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", autoToken);
+                            lClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", authToken);
                             UnregisterRequest request = (UnregisterRequest)data;
                             using (MemoryStream stream = new MemoryStream())
                             {
