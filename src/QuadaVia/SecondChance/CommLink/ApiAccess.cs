@@ -457,7 +457,6 @@ namespace QuadaVia.SecondChance.CommLink
                     // as connection failures and never as exceptions.
                     lResult.Message = "Cannot connect to server.";
                     lResult.Description = ex.Message;
-                    // Fix issue with Exception errors
                     if (ex.InnerException != null)
                     {
                         try
