@@ -642,7 +642,7 @@ namespace QuadaVia.SecondChance.CommLink
             string lSBiosVersionValue = "SystemBiosVersion";
             string lSBiosDateValue = "SystemBiosDate";
             RegistryKey lRegKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(lKey);
-            string lGuid = null;
+            string lBiosId = null;
             if (lRegKey != null)
             {
                 object lSBiosVersion = lRegKey.GetValue(lSBiosVersionValue);
@@ -665,11 +665,11 @@ namespace QuadaVia.SecondChance.CommLink
                 // rather than a half identifier.
                 if (lSBiosVersion != null && lSBiosDate != null)
                 {
-                    lGuid = string.Format("{0}:{1}", lSBiosVersion.ToString(), lSBiosDate.ToString());
+                    lBiosId = string.Format("{0}:{1}", lSBiosVersion.ToString(), lSBiosDate.ToString());
                 }
                 lRegKey.Close();
             }
-            return lGuid;
+            return lBiosId;
         }
 
         /// <summary>
