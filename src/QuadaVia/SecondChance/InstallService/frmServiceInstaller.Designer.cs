@@ -17,7 +17,7 @@ namespace QuadaVia.SecondChance.InstallService
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmServiceInstaller));
             this.lblExplanation = new System.Windows.Forms.Label();
-            this.btnCopy = new System.Windows.Forms.Button();
+            this.btnContinue = new System.Windows.Forms.Button();
             this.btnCancel = new System.Windows.Forms.Button();
             this.txtLicenseKey = new System.Windows.Forms.TextBox();
             this.SuspendLayout();
@@ -32,21 +32,21 @@ namespace QuadaVia.SecondChance.InstallService
             this.lblExplanation.TabIndex = 1;
             this.lblExplanation.Text = "Please enter your License Key below:";
             // 
-            // btnCopy
+            // btnContinue
             // 
-            this.btnCopy.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnCopy.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.btnCopy.Enabled = false;
-            this.btnCopy.FlatStyle = System.Windows.Forms.FlatStyle.System;
-            this.btnCopy.Font = new System.Drawing.Font("Segoe UI", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.btnCopy.Location = new System.Drawing.Point(341, 156);
-            this.btnCopy.Name = "btnCopy";
-            this.btnCopy.Padding = new System.Windows.Forms.Padding(3);
-            this.btnCopy.Size = new System.Drawing.Size(87, 31);
-            this.btnCopy.TabIndex = 2;
-            this.btnCopy.Text = "Continue >";
-            this.btnCopy.UseVisualStyleBackColor = true;
-            this.btnCopy.Click += new System.EventHandler(this.btnCopy_Click);
+            this.btnContinue.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnContinue.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.btnContinue.Enabled = false;
+            this.btnContinue.FlatStyle = System.Windows.Forms.FlatStyle.System;
+            this.btnContinue.Font = new System.Drawing.Font("Segoe UI", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.btnContinue.Location = new System.Drawing.Point(341, 156);
+            this.btnContinue.Name = "btnContinue";
+            this.btnContinue.Padding = new System.Windows.Forms.Padding(3);
+            this.btnContinue.Size = new System.Drawing.Size(87, 31);
+            this.btnContinue.TabIndex = 2;
+            this.btnContinue.Text = "Continue >";
+            this.btnContinue.UseVisualStyleBackColor = true;
+            this.btnContinue.Click += new System.EventHandler(this.btnContinue_Click);
             // 
             // btnCancel
             // 
@@ -76,7 +76,7 @@ namespace QuadaVia.SecondChance.InstallService
             // 
             // frmServiceInstaller
             // 
-            this.AcceptButton = this.btnCopy;
+            this.AcceptButton = this.btnContinue;
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoSize = true;
@@ -84,7 +84,7 @@ namespace QuadaVia.SecondChance.InstallService
             this.ClientSize = new System.Drawing.Size(440, 200);
             this.Controls.Add(this.txtLicenseKey);
             this.Controls.Add(this.btnCancel);
-            this.Controls.Add(this.btnCopy);
+            this.Controls.Add(this.btnContinue);
             this.Controls.Add(this.lblExplanation);
             this.Font = new System.Drawing.Font("Segoe UI", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
@@ -103,7 +103,7 @@ namespace QuadaVia.SecondChance.InstallService
         }
 
         private System.Windows.Forms.Label lblExplanation;
-        private System.Windows.Forms.Button btnCopy;
+        private System.Windows.Forms.Button btnContinue;
         private System.Windows.Forms.Button btnCancel;
         private System.Windows.Forms.TextBox txtLicenseKey;
     }

@@ -32,7 +32,7 @@ namespace QuadaVia.SecondChance.InstallService
         /// Retry after a failed registration, so the form stays open and focus goes back to the key
         /// box.
         /// </summary>
-        private void btnCopy_Click(object sender, EventArgs e)
+        private void btnContinue_Click(object sender, EventArgs e)
         {
             try
             {
@@ -205,11 +205,11 @@ namespace QuadaVia.SecondChance.InstallService
             // X 12 and Continue 87 wide puts Continue at X 456 - 99 - 23 = 334.
             if (Size.Height != 235)
             {
-                btnCopy.Top = btnCancel.Top;
+                btnContinue.Top = btnCancel.Top;
                 Size = new Size(Size.Width, btnCancel.Top + 60);
-                if (btnCopy.Location.X != Size.Width - (btnCancel.Location.X + btnCopy.Size.Width) - 23)
+                if (btnContinue.Location.X != Size.Width - (btnCancel.Location.X + btnContinue.Size.Width) - 23)
                 {
-                    btnCopy.Location = new Point(Size.Width - (btnCancel.Location.X + btnCopy.Size.Width) - 23, btnCopy.Location.Y);
+                    btnContinue.Location = new Point(Size.Width - (btnCancel.Location.X + btnContinue.Size.Width) - 23, btnContinue.Location.Y);
                 }
                 Application.DoEvents();
             }
@@ -365,7 +365,7 @@ namespace QuadaVia.SecondChance.InstallService
         {
             // Continue is enabled only at exactly 10 characters, which matches the box's MaxLength
             // of 10.
-            btnCopy.Enabled = txtLicenseKey.Text.Length == 10;
+            btnContinue.Enabled = txtLicenseKey.Text.Length == 10;
         }
     }
 }
