@@ -63,7 +63,7 @@ namespace QuadaVia.SecondChance.IXDANIX
             InitializeComponent();
         }
 
-        private void frmWPTrayApp_Load(object sender, EventArgs e)
+        private void IXDANIXHelper_Load(object sender, EventArgs e)
         {
             if (!DesignMode)
             {
@@ -169,7 +169,7 @@ namespace QuadaVia.SecondChance.IXDANIX
 
                     Prompter.Initialize("ixdanix");
                     Prompter.Context = SynchronizationContext.Current;
-                    myDelegate = UpdateUIContext;
+                    UpdateUIContextCallback = UpdateUIContext;
 
                     long updDefMS = RegistryAssistant.GetUpdTimeInTicks();
                     if (updDefMS > 0)
@@ -226,7 +226,7 @@ namespace QuadaVia.SecondChance.IXDANIX
         /// <summary>
         /// Refreshes the synchronization context used by the prompter
         /// </summary>
-        public MarshallToUIThread myDelegate;
+        public MarshallToUIThread UpdateUIContextCallback;
 
         private void UpdateUIContext()
         {
@@ -657,7 +657,7 @@ namespace QuadaVia.SecondChance.IXDANIX
             this.TransparencyKey = System.Drawing.Color.Transparent;
             this.WindowState = System.Windows.Forms.FormWindowState.Minimized;
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.IXDANIXHelper_FormClosing);
-            this.Load += new System.EventHandler(this.frmWPTrayApp_Load);
+            this.Load += new System.EventHandler(this.IXDANIXHelper_Load);
             this.ResumeLayout(false);
         }
 
