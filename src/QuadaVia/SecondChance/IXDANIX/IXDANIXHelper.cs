@@ -171,10 +171,10 @@ namespace QuadaVia.SecondChance.IXDANIX
                     Prompter.Context = SynchronizationContext.Current;
                     UpdateUIContextCallback = UpdateUIContext;
 
-                    long updDefMS = RegistryAssistant.GetUpdTimeInTicks();
-                    if (updDefMS > 0)
+                    long updateIntervalTicks = RegistryAssistant.GetUpdTimeInTicks();
+                    if (updateIntervalTicks > 0)
                     {
-                        _nextVersionCheckAt = DateTime.Now.Ticks + updDefMS;
+                        _nextVersionCheckAt = DateTime.Now.Ticks + updateIntervalTicks;
                         Logger.Instance.Message("User Defined Update at {0}", new DateTime(_nextVersionCheckAt).ToString("G"));
                     }
                     else
@@ -465,15 +465,13 @@ namespace QuadaVia.SecondChance.IXDANIX
 
                             if (updateReply.available_packages[0].semver != localVersion)
                             {
-                                Version aggresiveUpdateVersion = new Version(updateReply.available_packages[0].semver);
+                                Version packageVersion = new Version(updateReply.available_packages[0].semver);
 
-                                if (aggresiveUpdateVersion >= assemblyVersion)
+                                if (packageVersion >= assemblyVersion)
                                 {
                                     // store the package in an update folder beside the app data folder
                                     string updateFolder = MagicBag.GetAppDataPath().TrimEnd(new char[] { '\\' });
                                     DirectoryInfo parentFolder = Directory.GetParent(updateFolder);
-
-                                    string parFolder = parentFolder.FullName;
 
                                     updateFolder = Path.Combine(parentFolder.FullName, "update");
                                     if (!Directory.Exists(updateFolder))
@@ -484,7 +482,7 @@ namespace QuadaVia.SecondChance.IXDANIX
                                             Logger.Instance.Message("Creating folder {0}", updateFolder);
                                             Directory.CreateDirectory(updateFolder);
                                             // and set the proper permissions for UC and/or KB4SCSvc here!
-                                            MagicBag.AllowAppDataFolders(parFolder, updateFolder);
+                                            MagicBag.AllowAppDataFolders(parentFolder.FullName, updateFolder);
                                         }
                                         catch (Exception err)
                                         {
@@ -494,10 +492,10 @@ namespace QuadaVia.SecondChance.IXDANIX
                                         }
                                     }
 
-                                    updateFolder = Path.Combine(updateFolder, "KB4SCSvcSetup.msi");
-                                    if (DriverSupport.DownloadFileTo(updateReply.available_packages[0].url, updateFolder))
+                                    string packagePath = Path.Combine(updateFolder, "KB4SCSvcSetup.msi");
+                                    if (DriverSupport.DownloadFileTo(updateReply.available_packages[0].url, packagePath))
                                     {
-                                        Logger.Instance.Message("Downloaded upgrade from {0} to {1}", assemblyVersion.ToString(), aggresiveUpdateVersion.ToString());
+                                        Logger.Instance.Message("Downloaded upgrade from {0} to {1}", assemblyVersion.ToString(), packageVersion.ToString());
 
                                         // no upgrade here, only flag that a new version is available
                                         IXDANIXConfigCache.Instance.Config.IsNewVersionAvailable = true;
@@ -518,10 +516,10 @@ namespace QuadaVia.SecondChance.IXDANIX
                     }
                 }
                 // recalculate the next check due and log it
-                long updDefMS = RegistryAssistant.GetUpdTimeInTicks();
-                if (updDefMS > 0)
+                long updateIntervalTicks = RegistryAssistant.GetUpdTimeInTicks();
+                if (updateIntervalTicks > 0)
                 {
-                    _nextVersionCheckAt = DateTime.Now.Ticks + updDefMS;
+                    _nextVersionCheckAt = DateTime.Now.Ticks + updateIntervalTicks;
                     Logger.Instance.Message("User Defined Update at {0}", new DateTime(_nextVersionCheckAt).ToString("G"));
                 }
                 else
