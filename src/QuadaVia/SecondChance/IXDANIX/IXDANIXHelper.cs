@@ -36,7 +36,7 @@ namespace QuadaVia.SecondChance.IXDANIX
 
         private string _alertFolder = string.Empty;
 
-        private long _nextVersionCheckAt = DateTime.Now.Ticks + 36000000000L;       // add 60 minutes to start
+        private long _nextVersionCheckAt = DateTime.Now.Ticks + TimeSpan.TicksPerHour;       // add 60 minutes to start
 
         private readonly AutoResetEvent[] _connectivityEvents = new AutoResetEvent[] { new AutoResetEvent(false), new AutoResetEvent(false) };
 
@@ -181,7 +181,7 @@ namespace QuadaVia.SecondChance.IXDANIX
                     {
                         // set it somewhere between 5 and 65 minutes from now
                         Random rnd = new Random();
-                        _nextVersionCheckAt = DateTime.Now.Ticks + TimeSpan.FromMinutes(5).Ticks + (rnd.Next(3599) * 10000000L);
+                        _nextVersionCheckAt = DateTime.Now.Ticks + TimeSpan.FromMinutes(5).Ticks + (rnd.Next(3599) * TimeSpan.TicksPerSecond);
                         Logger.Instance.Message("Scheduled Update at {0}", new DateTime(_nextVersionCheckAt).ToString("G"));
                     }
 
@@ -525,7 +525,7 @@ namespace QuadaVia.SecondChance.IXDANIX
                 else
                 {
                     // set it for 60 minutes
-                    _nextVersionCheckAt = DateTime.Now.Ticks + 36000000000L;
+                    _nextVersionCheckAt = DateTime.Now.Ticks + TimeSpan.TicksPerHour;
                     Logger.Instance.Message("Scheduled Update at {0}", new DateTime(_nextVersionCheckAt).ToString("G"));
                 }
             }
