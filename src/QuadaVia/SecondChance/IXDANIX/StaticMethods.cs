@@ -114,23 +114,23 @@ namespace QuadaVia.SecondChance.IXDANIX
                 return userNames;
             }
 
-            string sysDrivePath = Path.Combine(Environment.GetEnvironmentVariable("SystemDrive") ?? "", "Users");
-            if (Directory.Exists(Path.Combine(sysDrivePath, userName)))
+            string usersFolder = Path.Combine(Environment.GetEnvironmentVariable("SystemDrive") ?? "", "Users");
+            if (Directory.Exists(Path.Combine(usersFolder, userName)))
                 // add non-domain user folders
                 userNames.Add(userName.ToLower());
 
-            string strNetBios = string.Empty;
+            string domainPrefix = string.Empty;
             for (int i = 0; i < domains.Count(); i++)
             {
                 // Skips empty labels, such as those from a leading, trailing or doubled dot.
                 if (domains[i].Length == 0) continue;
                 // Builds growing domain prefixes: for domain corp.example.com it checks name.corp,
                 // then name.corp.example, then name.corp.example.com under the Users folder.
-                strNetBios = strNetBios == string.Empty ? domains[i] : strNetBios + "." + domains[i];
-                string accountToCheck = userName + "." + strNetBios;
-                if (Directory.Exists(Path.Combine(sysDrivePath, accountToCheck)))
+                domainPrefix = domainPrefix == string.Empty ? domains[i] : domainPrefix + "." + domains[i];
+                string accountToCheck = userName + "." + domainPrefix;
+                if (Directory.Exists(Path.Combine(usersFolder, accountToCheck)))
                     // add domain user folders
-                    userNames.Add((accountToCheck).ToLower());
+                    userNames.Add(accountToCheck.ToLower());
             }
 
             return userNames;
