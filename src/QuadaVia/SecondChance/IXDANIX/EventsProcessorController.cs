@@ -131,7 +131,7 @@ namespace QuadaVia.SecondChance.IXDANIX
 
         private void DoWork()
         {
-            int intWakeupType = 0;
+            int eventId = 0;
             int timeout = 10;
             do
             {
@@ -182,8 +182,8 @@ namespace QuadaVia.SecondChance.IXDANIX
                 // Waits up to timeout seconds; a timeout or a wakeup loops again, while the
                 // shutdown signal or any other result ends the thread. With timeout = 10 the queue
                 // is rechecked at least every 10 seconds even if no wakeup arrives.
-                intWakeupType = WaitHandle.WaitAny(_events, new TimeSpan(0, 0, 0, timeout), false);
-            } while (intWakeupType == WaitHandle.WaitTimeout || intWakeupType == WAKEUP_REQUEST_EVENT_ID);
+                eventId = WaitHandle.WaitAny(_events, new TimeSpan(0, 0, 0, timeout), false);
+            } while (eventId == WaitHandle.WaitTimeout || eventId == WAKEUP_REQUEST_EVENT_ID);
 
             Logger.Instance.Message("Events Processor thread exiting");
         }
