@@ -1,5 +1,5 @@
 // Stand-in for the ZendeskApi_v2 client library and the Zendesk helpdesk behind it: only the members
-// the Diagnostics tool (GarbeTo) calls. The helpdesk is a folder named by the environment variable
+// the Diagnostics tool (DiagnosticsForm) calls. The helpdesk is a folder named by the environment variable
 // ZENDESK_HELPDESK_DIR holding JSON files: tickets/<id>.json, users/<id>.json, uploads/<token>.json
 // and comments/<ticket id>_<n>.json.
 using System;

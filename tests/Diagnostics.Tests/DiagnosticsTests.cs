@@ -65,7 +65,7 @@ public class DiagnosticsTests
     public void RunsFromAnotherWorkingDirectory()
     {
         // The exe without the two libraries it writes out, started from an unrelated folder.
-        // ZendeskApi_v2 must be there already: Mono loads the types of GarbeTo's fields before Main.
+        // ZendeskApi_v2 must be there already: Mono loads the types of DiagnosticsForm's fields before Main.
         string hd = Helpdesk(), app = hd + "-app", cwd = hd + "-cwd";
         Directory.CreateDirectory(app);
         Directory.CreateDirectory(cwd);
@@ -98,18 +98,18 @@ public class DiagnosticsTests
     }
 
     /// <summary>
-    /// Shows GarbeTo, accepts the EULA, fills the fields and clicks Run; every other dialog's
+    /// Shows DiagnosticsForm, accepts the EULA, fills the fields and clicks Run; every other dialog's
     /// caption is recorded and the dialog closed.
     /// </summary>
     private static List<string> Run(string ticket, string email, string issue)
     {
         var shown = new List<string>();
         using (var closer = new Timer { Interval = 100 })
-        using (var form = new GarbeTo())
+        using (var form = new DiagnosticsForm())
         {
             closer.Tick += (s, e) =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is GarbeTo)).ToList())
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is DiagnosticsForm)).ToList())
                 {
                     if (f is Eula)
                     {

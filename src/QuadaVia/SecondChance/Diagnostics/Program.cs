@@ -28,7 +28,7 @@ namespace QuadaVia.SecondChance.Diagnostics
                 
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
-                Application.Run(new GarbeTo());
+                Application.Run(new DiagnosticsForm());
             }
             finally
             {

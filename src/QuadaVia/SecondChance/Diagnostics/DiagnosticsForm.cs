@@ -15,7 +15,7 @@ using ZendeskApi_v2.Models.Tickets;
 
 namespace QuadaVia.SecondChance.Diagnostics
 {
-    public class GarbeTo : Form
+    public class DiagnosticsForm : Form
     {
         private string _kb4SDDiagFilePath = string.Empty;
 
@@ -49,9 +49,9 @@ namespace QuadaVia.SecondChance.Diagnostics
         private Label label2;
 
         /// <summary>
-        /// Initializes a new GarbeTo form.
+        /// Initializes a new DiagnosticsForm.
         /// </summary>
-        public GarbeTo()
+        public DiagnosticsForm()
         {
             InitializeComponent();
         }
@@ -464,7 +464,7 @@ namespace QuadaVia.SecondChance.Diagnostics
 
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(GarbeTo));
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(DiagnosticsForm));
             this.panel1 = new Panel();
             this.txtEmail = new TextBox();
             this.label2 = new Label();
@@ -651,7 +651,7 @@ namespace QuadaVia.SecondChance.Diagnostics
             this.rtbProgress.TabStop = false;
             this.rtbProgress.Text = "";
             //
-            // GarbeTo
+            // DiagnosticsForm
             //
             this.AutoScaleDimensions = new SizeF(9F, 20F);
             this.AutoScaleMode = AutoScaleMode.Font;
@@ -665,7 +665,7 @@ namespace QuadaVia.SecondChance.Diagnostics
             this.Margin = new Padding(4, 5, 4, 5);
             this.MaximizeBox = false;
             this.MinimizeBox = false;
-            this.Name = "GarbeTo";
+            this.Name = "DiagnosticsForm";
             this.SizeGripStyle = SizeGripStyle.Hide;
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Text = "QuadaVia Diagnostics Tool";
