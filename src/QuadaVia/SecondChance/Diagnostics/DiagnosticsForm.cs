@@ -17,7 +17,7 @@ namespace QuadaVia.SecondChance.Diagnostics
 {
     public class DiagnosticsForm : Form
     {
-        private string _kb4SDDiagFilePath = string.Empty;
+        private string _logFilePath = string.Empty;
 
         private bool _isRunning;
 
@@ -178,8 +178,8 @@ namespace QuadaVia.SecondChance.Diagnostics
                     Directory.CreateDirectory(gatherer.TempDirectoryPath);
 
                     // Create log file
-                    _kb4SDDiagFilePath = Path.Combine(gatherer.TempDirectoryPath, "KB4SCDiag.log");
-                    using (File.Create(_kb4SDDiagFilePath)) { }
+                    _logFilePath = Path.Combine(gatherer.TempDirectoryPath, "KB4SCDiag.log");
+                    using (File.Create(_logFilePath)) { }
 
                     writeLog("Ticket Number: " + txtTicket.Text);
                     writeLog("Email: " + txtEmail.Text);
@@ -334,10 +334,10 @@ namespace QuadaVia.SecondChance.Diagnostics
         {
             try
             {
-                if (!File.Exists(_kb4SDDiagFilePath))
+                if (!File.Exists(_logFilePath))
                     return; // Do nothing
 
-                File.AppendAllText(_kb4SDDiagFilePath, string.Format("{0}\t{1}{2}", DateTime.Now.ToString("s"), logMessage, Environment.NewLine));
+                File.AppendAllText(_logFilePath, string.Format("{0}\t{1}{2}", DateTime.Now.ToString("s"), logMessage, Environment.NewLine));
             }
             catch { /* Swallow */ }
         }
