@@ -40,8 +40,8 @@ namespace QuadaVia.SecondChance.Diagnostics
         private RichTextBox rtbProgress;
         private TextBox txtTicket;
         private RadioButton rbNo;
-        private RadioButton rbFtpYes;
-        private Label lblFtp;
+        private RadioButton rbAttachYes;
+        private Label lblIssue;
         private EventLog elSecurityLogs;
         private TextBox txtIssue;
         private Label label1;
@@ -187,7 +187,7 @@ namespace QuadaVia.SecondChance.Diagnostics
 
                     gatherer.GatherData();
 
-                    createZipandFTP(gatherer.SupportPath, gatherer.TempDirectoryPath, gatherer.ZipPrefix);
+                    createZipAndAttach(gatherer.SupportPath, gatherer.TempDirectoryPath, gatherer.ZipPrefix);
 
 
                     appendMessage("------------------------------------------------------------");
@@ -200,7 +200,7 @@ namespace QuadaVia.SecondChance.Diagnostics
                     appendMessage("Send Complete");
                     writeLog("btnSend_click:  Complete");
 
-                    if (rbFtpYes.Checked)
+                    if (rbAttachYes.Checked)
                     {
                         MessageBox.Show(this, string.Format("Diagnostics successfully completed.{0}Your support representative will automatically receive notification.{0}A copy is saved at {1}",
                             Environment.NewLine, gatherer.SupportPath),
@@ -254,7 +254,7 @@ namespace QuadaVia.SecondChance.Diagnostics
             Thread.Sleep(TimeSpan.FromSeconds(1));
         }
 
-        private void createZipandFTP(string supportPath, string tempDirectoryPath, string zipPrefix)
+        private void createZipAndAttach(string supportPath, string tempDirectoryPath, string zipPrefix)
         {
             if (_isRunning)
             {
@@ -272,7 +272,7 @@ namespace QuadaVia.SecondChance.Diagnostics
                     }
                     appendMessage("Compressing files complete.");
 
-                    if (rbFtpYes.Checked)
+                    if (rbAttachYes.Checked)
                     {
                         AttachFile(zipFilePath);
                         // Remove temp directory
@@ -471,9 +471,9 @@ namespace QuadaVia.SecondChance.Diagnostics
             this.label1 = new Label();
             this.txtIssue = new TextBox();
             this.rbNo = new RadioButton();
-            this.rbFtpYes = new RadioButton();
+            this.rbAttachYes = new RadioButton();
             this.txtTicket = new TextBox();
-            this.lblFtp = new Label();
+            this.lblIssue = new Label();
             this.lblTicket = new Label();
             this.btnExit = new Button();
             this.elApplicationLogs = new EventLog();
@@ -496,9 +496,9 @@ namespace QuadaVia.SecondChance.Diagnostics
             this.panel1.Controls.Add(this.label1);
             this.panel1.Controls.Add(this.txtIssue);
             this.panel1.Controls.Add(this.rbNo);
-            this.panel1.Controls.Add(this.rbFtpYes);
+            this.panel1.Controls.Add(this.rbAttachYes);
             this.panel1.Controls.Add(this.txtTicket);
-            this.panel1.Controls.Add(this.lblFtp);
+            this.panel1.Controls.Add(this.lblIssue);
             this.panel1.Controls.Add(this.lblTicket);
             this.panel1.Location = new Point(14, 18);
             this.panel1.Margin = new Padding(4, 5, 4, 5);
@@ -556,18 +556,18 @@ namespace QuadaVia.SecondChance.Diagnostics
             this.rbNo.Text = "No";
             this.rbNo.UseVisualStyleBackColor = true;
             //
-            // rbFtpYes
+            // rbAttachYes
             //
-            this.rbFtpYes.AutoSize = true;
-            this.rbFtpYes.Checked = true;
-            this.rbFtpYes.Location = new Point(10, 169);
-            this.rbFtpYes.Margin = new Padding(4, 5, 4, 5);
-            this.rbFtpYes.Name = "rbFtpYes";
-            this.rbFtpYes.Size = new Size(62, 24);
-            this.rbFtpYes.TabIndex = 5;
-            this.rbFtpYes.TabStop = true;
-            this.rbFtpYes.Text = "Yes";
-            this.rbFtpYes.UseVisualStyleBackColor = true;
+            this.rbAttachYes.AutoSize = true;
+            this.rbAttachYes.Checked = true;
+            this.rbAttachYes.Location = new Point(10, 169);
+            this.rbAttachYes.Margin = new Padding(4, 5, 4, 5);
+            this.rbAttachYes.Name = "rbAttachYes";
+            this.rbAttachYes.Size = new Size(62, 24);
+            this.rbAttachYes.TabIndex = 5;
+            this.rbAttachYes.TabStop = true;
+            this.rbAttachYes.Text = "Yes";
+            this.rbAttachYes.UseVisualStyleBackColor = true;
             //
             // txtTicket
             //
@@ -577,16 +577,16 @@ namespace QuadaVia.SecondChance.Diagnostics
             this.txtTicket.Size = new Size(325, 26);
             this.txtTicket.TabIndex = 1;
             //
-            // lblFtp
+            // lblIssue
             //
-            this.lblFtp.AutoSize = true;
-            this.lblFtp.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
-            this.lblFtp.Location = new Point(2, 209);
-            this.lblFtp.Margin = new Padding(4, 0, 4, 0);
-            this.lblFtp.Name = "lblFtp";
-            this.lblFtp.Size = new Size(226, 20);
-            this.lblFtp.TabIndex = 7;
-            this.lblFtp.Text = "Brief Description of Issue";
+            this.lblIssue.AutoSize = true;
+            this.lblIssue.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+            this.lblIssue.Location = new Point(2, 209);
+            this.lblIssue.Margin = new Padding(4, 0, 4, 0);
+            this.lblIssue.Name = "lblIssue";
+            this.lblIssue.Size = new Size(226, 20);
+            this.lblIssue.TabIndex = 7;
+            this.lblIssue.Text = "Brief Description of Issue";
             //
             // lblTicket
             //
