@@ -36,13 +36,13 @@ namespace QuadaVia.SecondChance.Diagnostics
             // otherwise under Program Files.
             if(Environment.Is64BitOperatingSystem)
             {
-                installDir = Path.Combine( Path.Combine(
-                                Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), @"QuadaVia\ADISync"));
+                installDir = Path.Combine(
+                                Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), @"QuadaVia\ADISync");
             }
             else // 32 bit
             {
-                installDir = Path.Combine( Path.Combine(
-                                Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), @"QuadaVia\ADISync"));
+                installDir = Path.Combine(
+                                Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), @"QuadaVia\ADISync");
             }
 
             return installDir;

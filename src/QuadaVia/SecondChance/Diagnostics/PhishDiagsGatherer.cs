@@ -35,11 +35,11 @@ namespace QuadaVia.SecondChance.Diagnostics
             if (Environment.Is64BitOperatingSystem)
             {
                 // On 64-bit Windows the x86 Program Files folder is used.
-                installdir = Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), @"QuadaVia\Phish Alert"));
+                installdir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), @"QuadaVia\Phish Alert");
             }
             else
             {
-                installdir = Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), @"QuadaVia\Phish Alert"));
+                installdir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), @"QuadaVia\Phish Alert");
             }
 
             return installdir;

@@ -20,8 +20,7 @@ namespace QuadaVia.SecondChance.Diagnostics
         /// </summary>
         public override void GatherData()
         {
-            var installDir = Path.Combine(GetInstallDir(), "logs");
-            GatherServiceLogs(installDir);
+            GatherServiceLogs(Path.Combine(GetInstallDir(), "logs"));
             GatherInstallDirDirectoryInfo();
             GatherRegistry();
             base.GatherData();
@@ -33,10 +32,8 @@ namespace QuadaVia.SecondChance.Diagnostics
         /// </summary>
         public override string GetInstallDir()
         {
-            string installDir = string.Empty;
-            installDir = Path.Combine( Path.Combine(
-                            Environment.GetFolderPath(Environment.SpecialFolder.Personal), @"RanSim"));
-            return installDir;
+            return Path.Combine(
+                            Environment.GetFolderPath(Environment.SpecialFolder.Personal), @"RanSim");
         }
 
         public override void GatherRegistry()

@@ -22,8 +22,7 @@ namespace QuadaVia.SecondChance.Diagnostics
         /// </summary>
         public override void GatherData()
         {
-            string appDataPath = AppDataPath;            
-            GatherServiceLogs(appDataPath);
+            GatherServiceLogs(AppDataPath);
             GatherInstallDirDirectoryInfo();
             GatherRegistry();
             base.GatherData();
@@ -37,13 +36,13 @@ namespace QuadaVia.SecondChance.Diagnostics
             // Files.
             if (Environment.Is64BitOperatingSystem)
             {
-                installDir = Path.Combine(Path.Combine(
-                                Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), @"QuadaVia\Weak Password Test"));
+                installDir = Path.Combine(
+                                Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), @"QuadaVia\Weak Password Test");
             }
             else // 32 bit
             {
-                installDir = Path.Combine(Path.Combine(
-                                Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), @"QuadaVia\Weak Password Test"));
+                installDir = Path.Combine(
+                                Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), @"QuadaVia\Weak Password Test");
             }
 
             return installDir;
