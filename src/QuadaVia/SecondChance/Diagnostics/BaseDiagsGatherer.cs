@@ -253,12 +253,11 @@ namespace QuadaVia.SecondChance.Diagnostics
             try
             {
                 this.MessageEvent("Gathering logs...");
-                string sourceDir = serviceLogsDirectoryPath;
                 // All sources share one ServiceLogs folder. File.Copy does not overwrite, so a
                 // file name already copied from an earlier source throws, and copyDirectory
                 // reports it and skips the rest of that folder.
                 string logsPath = Path.Combine(this.TempDirectoryPath, @"ServiceLogs");
-                copyDirectory(sourceDir, logsPath);
+                copyDirectory(serviceLogsDirectoryPath, logsPath);
             }
             catch (Exception ex)
             {
@@ -279,11 +278,11 @@ namespace QuadaVia.SecondChance.Diagnostics
                 this.MessageEvent("Gathering processes...");
                 // A process that exits after this snapshot throws on property reads; the catch
                 // then ends the report at that row, keeping rows already written.
-                Process[] P = Process.GetProcesses();
+                Process[] processes = Process.GetProcesses();
                 using (StreamWriter sw = File.CreateText(Path.Combine(this.TempDirectoryPath, "ProcessReport.csv")))
                 {
                     sw.WriteLine("ProcessName,VirtualMemory,WorkingSet,Threads,PrivateMemory,PeakVirutalMemory,PeakWorkingSet");
-                    foreach (Process p in P)
+                    foreach (Process p in processes)
                     {
                         sw.WriteLine(p.ProcessName.ToString() + "," + p.VirtualMemorySize64.ToString() + "," + p.WorkingSet64.ToString() + "," + p.Threads.Count.ToString() + "," + p.PrivateMemorySize64.ToString() + "," + p.PeakVirtualMemorySize64.ToString() + "," + p.PeakWorkingSet64.ToString());
                     }
