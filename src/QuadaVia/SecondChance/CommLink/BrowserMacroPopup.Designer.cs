@@ -101,7 +101,7 @@ namespace QuadaVia.SecondChance.CommLink
             this.lnkInfo.TabIndex = 6;
             this.lnkInfo.TabStop = true;
             this.lnkInfo.Text = "Review 7 Red Flags";
-            this.lnkInfo.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabel1_LinkClicked);
+            this.lnkInfo.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkInfo_LinkClicked);
             // 
             // btnKeepGoing
             // 

@@ -38,7 +38,7 @@ namespace QuadaVia.SecondChance.CommLink
         }
 
 
-        private bool IsBadReply(Rpc.DispositionReply reply)
+        private bool IsBadReply(DispositionReply reply)
         {
             return reply.AdminDisposition == Disposition.DispKnownBad || reply.Kb4Disposition == Disposition.DispKnownBad;
         }
@@ -82,7 +82,7 @@ namespace QuadaVia.SecondChance.CommLink
 
         bool isBad = false;
 
-        private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void lnkInfo_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             Process p = new Process();
             // The unknown-link page is the default. The bad-link page is used only when
