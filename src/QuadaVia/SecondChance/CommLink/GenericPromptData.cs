@@ -62,8 +62,8 @@ namespace QuadaVia.SecondChance.CommLink
         /// <summary>
         /// The process and tab ids default to 0 when they are not set.
         /// </summary>
-        int ProcessID;
-        int ParentProcessID;
+        int processId;
+        int parentProcessId;
 
         /// <summary>
         /// Provides the URL that was originally seen when the prompt was initiated. If a punycode or translation isn't specified,
@@ -82,19 +82,15 @@ namespace QuadaVia.SecondChance.CommLink
 
         public PromptTypeEnum PromptType { get { return this.type; } set { type = value; } }
 
-        public int ProcessId { get { return ProcessID; } set { ProcessID = value; } }
-        public int ParentProcessId { get { return ParentProcessID; } set { ParentProcessID = value; } }
+        public int ProcessId { get { return processId; } set { processId = value; } }
+        public int ParentProcessId { get { return parentProcessId; } set { parentProcessId = value; } }
         PromptClientEnum client;
         public PromptClientEnum PromptClient { get { return this.client; } set { client = value; } }
 
-        int TabID;
-        int parentTabId;
-        /// <summary>
-        /// tabId and parentTabID keep their mixed casing as public names. Renaming them changes the
-        /// public surface.
-        /// </summary>
-        public int tabId { get { return this.TabID; } set { TabID = value; } }
-        public int parentTabID { get { return parentTabId; } set { parentTabId = value; } }
+        int tabIdValue;
+        int parentTabIdValue;
+        public int tabId { get { return this.tabIdValue; } set { tabIdValue = value; } }
+        public int parentTabID { get { return parentTabIdValue; } set { parentTabIdValue = value; } }
 
 
     }
