@@ -269,8 +269,6 @@ namespace QuadaVia.SecondChance.CommLink
                                     InternalHost = false,
                                     ObserverMode = IXDANIXConfigCache.Instance.Config.ShowPromptOptionEnum ==
                                                    ShowPromptOptionsEnum.ShowPromptOptionEnum_ObserverMode
-                                            ? true
-                                            : false
                                 });
 
                             return;
@@ -339,8 +337,6 @@ namespace QuadaVia.SecondChance.CommLink
                                 InternalHost = true,
                                 ObserverMode = IXDANIXConfigCache.Instance.Config.ShowPromptOptionEnum ==
                                                ShowPromptOptionsEnum.ShowPromptOptionEnum_ObserverMode
-                                        ? true
-                                        : false
                             });
 
                         return;
@@ -380,8 +376,6 @@ namespace QuadaVia.SecondChance.CommLink
                                 InternalHost = false,
                                 ObserverMode = IXDANIXConfigCache.Instance.Config.ShowPromptOptionEnum ==
                                                ShowPromptOptionsEnum.ShowPromptOptionEnum_ObserverMode
-                                        ? true
-                                        : false
                             });
 
                         return;
@@ -409,8 +403,6 @@ namespace QuadaVia.SecondChance.CommLink
                                 InternalHost = false,
                                 ObserverMode = IXDANIXConfigCache.Instance.Config.ShowPromptOptionEnum ==
                                                ShowPromptOptionsEnum.ShowPromptOptionEnum_ObserverMode
-                                        ? true
-                                        : false
                             });
 
                         return;
@@ -437,8 +429,6 @@ namespace QuadaVia.SecondChance.CommLink
                             InternalHost = false,
                             ObserverMode = IXDANIXConfigCache.Instance.Config.ShowPromptOptionEnum ==
                                            ShowPromptOptionsEnum.ShowPromptOptionEnum_ObserverMode
-                                    ? true
-                                    : false
                         });
 
                     return;
@@ -610,8 +600,6 @@ namespace QuadaVia.SecondChance.CommLink
                             InternalHost = false,
                             ObserverMode = IXDANIXConfigCache.Instance.Config.ShowPromptOptionEnum ==
                                            ShowPromptOptionsEnum.ShowPromptOptionEnum_ObserverMode
-                                    ? true
-                                    : false
                         });
                 }
             }
@@ -640,8 +628,6 @@ namespace QuadaVia.SecondChance.CommLink
                             IXDANIXConfigCache.Instance.Config.PromptOnInternalHosts,
                         ObserverMode = IXDANIXConfigCache.Instance.Config.ShowPromptOptionEnum ==
                                        ShowPromptOptionsEnum.ShowPromptOptionEnum_ObserverMode
-                                ? true
-                                : false
                     });
             }
         }
@@ -921,9 +907,7 @@ namespace QuadaVia.SecondChance.CommLink
                     par.ActionTaken = Rpc.PostActionRequest.Types.ActionTaken.TempallowUser;
                     par.InternalHost = false;
                     par.ObserverMode = IXDANIXConfigCache.Instance.Config.ShowPromptOptionEnum ==
-                                       ShowPromptOptionsEnum.ShowPromptOptionEnum_ObserverMode
-                            ? true
-                            : false;
+                                       ShowPromptOptionsEnum.ShowPromptOptionEnum_ObserverMode;
 
                     PostActionRequest(
                         par);
@@ -952,9 +936,7 @@ namespace QuadaVia.SecondChance.CommLink
                     pbr.ActionTaken = Rpc.PostActionRequest.Types.ActionTaken.BlockUser;
                     pbr.InternalHost = false;
                     pbr.ObserverMode = IXDANIXConfigCache.Instance.Config.ShowPromptOptionEnum ==
-                                       ShowPromptOptionsEnum.ShowPromptOptionEnum_ObserverMode
-                            ? true
-                            : false;
+                                       ShowPromptOptionsEnum.ShowPromptOptionEnum_ObserverMode;
 
                     PostActionRequest(
                         pbr);
