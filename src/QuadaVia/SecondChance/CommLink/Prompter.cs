@@ -198,13 +198,13 @@ namespace QuadaVia.SecondChance.CommLink
                     gpd.SuspensionInfo.ProcesID);
             }
 
-            var tempurl = String.Empty;
+            var url = String.Empty;
 
             try
             {
                 var dReq = new DispositionRequest();
 
-                tempurl = urlCmdln;
+                url = urlCmdln;
 
                 var dReply = new DispositionReply();
 
@@ -222,14 +222,14 @@ namespace QuadaVia.SecondChance.CommLink
                     if (gpd.SuspensionInfo.ProcessName.ToLower().Contains("iexplore.exe") ||
                         gpd.SuspensionInfo.ProcessType == 3)
                     {
-                        tempurl = cmdlnParts[0];
+                        url = cmdlnParts[0];
                     }
                     else
                     {
-                        tempurl = cmdlnParts[2];
+                        url = cmdlnParts[2];
                     }
 
-                    dReq.Url = tempurl;
+                    dReq.Url = url;
 
                     dReq.UseOrion = IXDANIXConfigCache.Instance.Config.UseOrion;
                     dReq.UnwrapRewriters = IXDANIXConfigCache.Instance.Config.UnwrapRewriters;
@@ -261,7 +261,7 @@ namespace QuadaVia.SecondChance.CommLink
                             PostActionRequest(
                                 new PostActionRequest
                                 {
-                                    Url = tempurl,
+                                    Url = url,
                                     AdminDisposition = Disposition.DispNone,
                                     Kb4Disposition = Disposition.DispNone,
                                     UserDisposition = Disposition.DispNone,
@@ -310,8 +310,8 @@ namespace QuadaVia.SecondChance.CommLink
                         dReply.AdminDisposition = Disposition.DispNone;
                         dReply.Kb4Disposition = Disposition.DispNone;
                         dReply.UrlInfo = new DispositionReply.Types.URLInfo();
-                        dReply.UrlInfo.Host = tempurl;
-                        dReply.Url = tempurl;
+                        dReply.UrlInfo.Host = url;
+                        dReply.Url = url;
 
                         Logger.Instance.Message(
                             "Off-Line, Disposition Reply crafted manually to be 'Unknown' to force a prompt.... {0}",
@@ -329,7 +329,7 @@ namespace QuadaVia.SecondChance.CommLink
                         PostActionRequest(
                             new PostActionRequest
                             {
-                                Url = tempurl,
+                                Url = url,
                                 AdminDisposition = Disposition.DispNone,
                                 Kb4Disposition = Disposition.DispNone,
                                 UserDisposition = Disposition.DispNone,
@@ -346,7 +346,7 @@ namespace QuadaVia.SecondChance.CommLink
                     {
                         Logger.Instance.Message(
                             "{0} is an invalid url",
-                            tempurl);
+                            url);
 
                         KickClientInHead(
                             gpd,
@@ -359,7 +359,7 @@ namespace QuadaVia.SecondChance.CommLink
                     {
                         Logger.Instance.Message(
                             "{0} is Admin Known Good",
-                            tempurl);
+                            url);
 
                         KickClientInHead(
                             gpd,
@@ -368,7 +368,7 @@ namespace QuadaVia.SecondChance.CommLink
                         PostActionRequest(
                             new PostActionRequest
                             {
-                                Url = tempurl,
+                                Url = url,
                                 AdminDisposition = dReply.AdminDisposition,
                                 Kb4Disposition = dReply.Kb4Disposition,
                                 UserDisposition = Disposition.DispNone,
@@ -386,7 +386,7 @@ namespace QuadaVia.SecondChance.CommLink
                     {
                         Logger.Instance.Message(
                             "{0} is a DALNOLIX Known Good, Admin Unknown",
-                            tempurl);
+                            url);
 
                         KickClientInHead(
                             gpd,
@@ -395,7 +395,7 @@ namespace QuadaVia.SecondChance.CommLink
                         PostActionRequest(
                             new PostActionRequest
                             {
-                                Url = tempurl,
+                                Url = url,
                                 AdminDisposition = dReply.AdminDisposition,
                                 Kb4Disposition = dReply.Kb4Disposition,
                                 UserDisposition = Disposition.DispNone,
@@ -421,7 +421,7 @@ namespace QuadaVia.SecondChance.CommLink
                     PostActionRequest(
                         new PostActionRequest
                         {
-                            Url = tempurl,
+                            Url = url,
                             AdminDisposition = dReply.AdminDisposition,
                             Kb4Disposition = dReply.Kb4Disposition,
                             UserDisposition = Disposition.DispNone,
@@ -434,23 +434,23 @@ namespace QuadaVia.SecondChance.CommLink
                     return;
                 }
 
-                var temp = default(GenericPromptData);
+                var promptData = default(GenericPromptData);
 
-                temp.UnwrappedURL = String.Empty;
-                temp.PromptType = PromptTypeEnum.None;
+                promptData.UnwrappedURL = String.Empty;
+                promptData.PromptType = PromptTypeEnum.None;
 
-                temp.tabId = gpd.tabId;
-                temp.parentTabID = gpd.parentTabID;
+                promptData.tabId = gpd.tabId;
+                promptData.parentTabID = gpd.parentTabID;
 
                 if ((gpd.SuspensionInfo.ProcessType == 1) ||
                     ((gpd.SuspensionInfo.ProcessType == 0) &&
                      !gpd.SuspensionInfo.ProcessName.ToLower().Contains("outlook.exe")))
                 {
-                    temp.PromptType = PromptTypeEnum.Attachment;
+                    promptData.PromptType = PromptTypeEnum.Attachment;
                 }
 
                 // NOw try to get unwrap information...
-                var cmpUrl = tempurl.ToLower();
+                var cmpUrl = url.ToLower();
                 var unPreparedUnwrapped = dReply.Url;
                 var cmpUnwrapUrl = unPreparedUnwrapped.ToLower();
 
@@ -458,18 +458,18 @@ namespace QuadaVia.SecondChance.CommLink
                 {
                     if (!cmpUrl.StartsWith("https://www.google.com/url?"))
                     {
-                        temp.UnwrappedURL = dReply.Url;
-                        temp.PromptType = PromptTypeEnum.Unwrapped;
+                        promptData.UnwrappedURL = dReply.Url;
+                        promptData.PromptType = PromptTypeEnum.Unwrapped;
                     }
                     else
                     {
-                        temp.UnwrappedURL = dReply.Url;
+                        promptData.UnwrappedURL = dReply.Url;
                     }
 
                     if (!cmpUrl.Contains(cmpUnwrapUrl))
                     {
-                        temp.UnwrappedURL = dReply.Url;
-                        temp.PromptType = PromptTypeEnum.Unwrapped;
+                        promptData.UnwrappedURL = dReply.Url;
+                        promptData.PromptType = PromptTypeEnum.Unwrapped;
                     }
                 }
 
@@ -489,8 +489,8 @@ namespace QuadaVia.SecondChance.CommLink
                         origURL = converter.GetUnicode(
                             dReply.Url);
 
-                        temp.UnwrappedURL = origURL;
-                        temp.PromptType = PromptTypeEnum.Unicode;
+                        promptData.UnwrappedURL = origURL;
+                        promptData.PromptType = PromptTypeEnum.Unicode;
                     }
                     catch
                     {
@@ -507,22 +507,22 @@ namespace QuadaVia.SecondChance.CommLink
 
                     if ((encodedURL != dReply.Url) && (encodedURL.Length > 0))
                     {
-                        temp.UnwrappedURL = encodedURL;
-                        temp.PromptType = PromptTypeEnum.Reverse;
+                        promptData.UnwrappedURL = encodedURL;
+                        promptData.PromptType = PromptTypeEnum.Reverse;
                     }
                 }
                 catch
                 {
                     Logger.Instance.Message(
                         "URL contains non-ascii, therefore is not a reverse PunyCode url: {0}",
-                        tempurl);
+                        url);
                 }
 
-                temp.OriginalURL = tempurl;
-                temp.ProcessId = gpd.SuspensionInfo.ProcesID;
-                temp.ParentProcessId = gpd.SuspensionInfo.ParentProcID;
-                temp.SuspensionInfo = gpd.SuspensionInfo;
-                temp.DispositionReply = dReply;
+                promptData.OriginalURL = url;
+                promptData.ProcessId = gpd.SuspensionInfo.ProcesID;
+                promptData.ParentProcessId = gpd.SuspensionInfo.ParentProcID;
+                promptData.SuspensionInfo = gpd.SuspensionInfo;
+                promptData.DispositionReply = dReply;
 
                 if (IXDANIXConfigCache.Instance.Config.ShowPromptOptionEnum ==
                     ShowPromptOptionsEnum.ShowPromptOptionEnum_ObserverMode)
@@ -537,7 +537,7 @@ namespace QuadaVia.SecondChance.CommLink
                     PostActionRequest(
                         new PostActionRequest
                         {
-                            Url = tempurl,
+                            Url = url,
                             AdminDisposition = dReply.AdminDisposition,
                             Kb4Disposition = dReply.Kb4Disposition,
                             UserDisposition = Disposition.DispNone,
@@ -562,7 +562,7 @@ namespace QuadaVia.SecondChance.CommLink
                     PostActionRequest(
                         new PostActionRequest
                         {
-                            Url = tempurl,
+                            Url = url,
                             AdminDisposition = dReply.AdminDisposition,
                             Kb4Disposition = dReply.Kb4Disposition,
                             UserDisposition = Disposition.DispNone,
@@ -578,7 +578,7 @@ namespace QuadaVia.SecondChance.CommLink
                 {
                     Context.Post(
                         ShowPromptInUIThread,
-                        temp);
+                        promptData);
                 }
                 else
                 {
@@ -592,7 +592,7 @@ namespace QuadaVia.SecondChance.CommLink
                     PostActionRequest(
                         new PostActionRequest
                         {
-                            Url = tempurl,
+                            Url = url,
                             AdminDisposition = dReply.AdminDisposition,
                             Kb4Disposition = dReply.Kb4Disposition,
                             UserDisposition = Disposition.DispNone,
@@ -610,7 +610,7 @@ namespace QuadaVia.SecondChance.CommLink
                     "Prompter Exception: {0} on {1} for {2}",
                     ef.Message,
                     gpd.SuspensionInfo.ProcessName,
-                    tempurl);
+                    url);
 
                 KickClientInHead(
                     gpd,
@@ -619,7 +619,7 @@ namespace QuadaVia.SecondChance.CommLink
                 PostActionRequest(
                     new PostActionRequest
                     {
-                        Url = tempurl,
+                        Url = url,
                         AdminDisposition = Disposition.DispNone,
                         Kb4Disposition = Disposition.DispNone,
                         UserDisposition = Disposition.DispNone,
