@@ -918,28 +918,28 @@ namespace QuadaVia.SecondChance.CommLink
                 }
                 else
                 {
-                    var pbr = new PostActionRequest();
+                    var par = new PostActionRequest();
 
                     if (string.IsNullOrEmpty(
                         gpd.UnwrappedURL))
                     {
-                        pbr.Url = gpd.OriginalURL;
+                        par.Url = gpd.OriginalURL;
                     }
                     else
                     {
-                        pbr.Url = gpd.UnwrappedURL;
+                        par.Url = gpd.UnwrappedURL;
                     }
 
-                    pbr.AdminDisposition = gpd.DispositionReply.AdminDisposition;
-                    pbr.Kb4Disposition = gpd.DispositionReply.Kb4Disposition;
-                    pbr.UserDisposition = Disposition.DispNone;
-                    pbr.ActionTaken = Rpc.PostActionRequest.Types.ActionTaken.BlockUser;
-                    pbr.InternalHost = false;
-                    pbr.ObserverMode = IXDANIXConfigCache.Instance.Config.ShowPromptOptionEnum ==
+                    par.AdminDisposition = gpd.DispositionReply.AdminDisposition;
+                    par.Kb4Disposition = gpd.DispositionReply.Kb4Disposition;
+                    par.UserDisposition = Disposition.DispNone;
+                    par.ActionTaken = Rpc.PostActionRequest.Types.ActionTaken.BlockUser;
+                    par.InternalHost = false;
+                    par.ObserverMode = IXDANIXConfigCache.Instance.Config.ShowPromptOptionEnum ==
                                        ShowPromptOptionsEnum.ShowPromptOptionEnum_ObserverMode;
 
                     PostActionRequest(
-                        pbr);
+                        par);
 
                     KickClientInHead(
                         gpd,
