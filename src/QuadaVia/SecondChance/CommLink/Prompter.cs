@@ -1011,9 +1011,7 @@ namespace QuadaVia.SecondChance.CommLink
                 }
                 else if (commandLine.Substring(
                     pos,
-                    1) ==
-                         "".PadRight(
-                             1))
+                    1) == " ")
                 {
                     if (inQuote)
                     {
