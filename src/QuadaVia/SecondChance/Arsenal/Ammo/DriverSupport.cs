@@ -197,10 +197,10 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
         {
             Logger.Instance.Message("Copying 32 bit driver");
             
-            String srdDir = Path.Combine(MagicBag.GetInstallDir(), baseDir);
-            srdDir = Path.Combine(srdDir, "x32");
+            String binariesDir = Path.Combine(MagicBag.GetInstallDir(), baseDir);
+            binariesDir = Path.Combine(binariesDir, "x32");
 
-            CopyDriverSupportBinaries(srdDir);
+            CopyDriverSupportBinaries(binariesDir);
 
             String source;
             // The branch order matters: the Windows 10 check must come before the Windows 8 one,
@@ -239,14 +239,13 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
                 }
             }
 
-            String strLocalDriver = source;
-            String destDir = Path.Combine(MagicBag.GetInstallDir(), "KB4SecondChanceDriver.sys");
+            String driverDest = Path.Combine(MagicBag.GetInstallDir(), "KB4SecondChanceDriver.sys");
             bool needCopy = true;
 
-            if (File.Exists(destDir))
+            if (File.Exists(driverDest))
             {
-                FileInfo fiLocalDriver = new FileInfo(strLocalDriver);
-                FileInfo fiDefaultDriver = new FileInfo(destDir);
+                FileInfo fiLocalDriver = new FileInfo(source);
+                FileInfo fiDefaultDriver = new FileInfo(driverDest);
                 if (fiDefaultDriver.LastWriteTime == fiLocalDriver.LastWriteTime)
                 {
                     needCopy = false;
@@ -255,14 +254,14 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
 
             if (needCopy)
             {
-                Logger.Instance.Message("Copying {0} to {1}", strLocalDriver, destDir);
+                Logger.Instance.Message("Copying {0} to {1}", source, driverDest);
                 try
                 {
-                    File.Copy(strLocalDriver, destDir, true);
+                    File.Copy(source, driverDest, true);
                 }
                 catch (Exception ex)
                 {
-                    String msg = String.Format("Copy of {0} to {1} failed", strLocalDriver, destDir);
+                    String msg = String.Format("Copy of {0} to {1} failed", source, driverDest);
                     Logger.Instance.Error(ex, msg);
                     Logger.Instance.AppEvent(18119, EventLogEntryType.Error, msg, string.Empty);
                 }
@@ -281,9 +280,9 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
         {
             Logger.Instance.Message("Verify method for 64 bit driver");
 
-            String srdDir = Path.Combine(MagicBag.GetInstallDir(), baseDir);
-            srdDir = Path.Combine(srdDir, "x64");
-            CopyDriverSupportBinaries(srdDir);
+            String binariesDir = Path.Combine(MagicBag.GetInstallDir(), baseDir);
+            binariesDir = Path.Combine(binariesDir, "x64");
+            CopyDriverSupportBinaries(binariesDir);
 
             String source;
             if (Environment.Is64BitOperatingSystem)
@@ -319,29 +318,28 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
 
             Logger.Instance.Message(source);
 
-            String strLocalDriver = source;
-            String destDir = Path.Combine(MagicBag.GetInstallDir(), "KB4SecondChanceDriver.sys");
+            String driverDest = Path.Combine(MagicBag.GetInstallDir(), "KB4SecondChanceDriver.sys");
 
 
             // Previous drivers 
-            String olderDestDir = Path.Combine(MagicBag.GetInstallDir(), "KB4SecondChanceDriver.old.sys");
+            String oldDriverDest = Path.Combine(MagicBag.GetInstallDir(), "KB4SecondChanceDriver.old.sys");
             // Clears the .old.sys slot so that the File.Move in the retry path below has a free
             // target. A failed delete is ignored, in which case that later move will throw.
-            if (File.Exists(olderDestDir))
+            if (File.Exists(oldDriverDest))
             {
                 try
                 {
-                    File.Delete(olderDestDir);
+                    File.Delete(oldDriverDest);
                 }
                 catch { }
             }
 
             bool needCopy = true;
 
-            if (File.Exists(destDir))
+            if (File.Exists(driverDest))
             {
-                FileInfo fiLocalDriver = new FileInfo(strLocalDriver);
-                FileInfo fiDefaultDriver = new FileInfo(destDir);
+                FileInfo fiLocalDriver = new FileInfo(source);
+                FileInfo fiDefaultDriver = new FileInfo(driverDest);
                 if (fiDefaultDriver.LastWriteTime == fiLocalDriver.LastWriteTime)
                 {
                     needCopy = false;
@@ -350,10 +348,10 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
 
             if (needCopy)
             {
-                Logger.Instance.Message("Copying {0} to {1}", strLocalDriver, destDir);
+                Logger.Instance.Message("Copying {0} to {1}", source, driverDest);
                 try
                 {
-                    File.Copy(strLocalDriver, destDir, true);
+                    File.Copy(source, driverDest, true);
                 }
                 catch
                 {
@@ -363,12 +361,12 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
                     // KB4SecondChanceDriver.sys until the next run.
                     try
                     {
-                        File.Move(destDir, olderDestDir);
-                        File.Copy(strLocalDriver, destDir, true);
+                        File.Move(driverDest, oldDriverDest);
+                        File.Copy(source, driverDest, true);
                     }
                     catch (Exception ex)
                     {
-                        String msg = String.Format("Copy of {0} to {1} failed", strLocalDriver, destDir);
+                        String msg = String.Format("Copy of {0} to {1} failed", source, driverDest);
                         Logger.Instance.Error(ex, msg);
                         Logger.Instance.AppEvent(18120, EventLogEntryType.Error, msg, string.Empty);
                     }
@@ -491,7 +489,7 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
                             for(;;)
                             {
                                 testPath = Path.Combine(MagicBag.GetInstallDir(), String.Format("DriversOld-{0}", folderNumber));
-                                if (Directory.Exists(Path.Combine(MagicBag.GetInstallDir(), String.Format("DriversOld-{0}", folderNumber))))
+                                if (Directory.Exists(testPath))
                                 {
                                     folderNumber++;
                                 }
