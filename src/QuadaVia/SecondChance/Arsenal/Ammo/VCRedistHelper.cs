@@ -26,7 +26,7 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
         {
             Boolean result = false;
 
-            RegistryKey rk = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Default);
+            RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Default);
             // On a 64-bit OS the 32-bit runtime is registered under Wow6432Node. On a 32-bit OS it
             // is under the plain Software path.
             String redistKey = @"Software\Wow6432Node\Microsoft\VisualStudio\14.0\VC\Runtimes";
@@ -42,8 +42,8 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
             {
                 // The key is opened read-only. If access is refused, the exception is logged and
                 // the runtime is reported as not installed, which leads to a reinstall attempt.
-                using (rk)
-                using (RegistryKey vcredistKey = rk.OpenSubKey(redistKey, RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ReadKey))
+                using (baseKey)
+                using (RegistryKey vcredistKey = baseKey.OpenSubKey(redistKey, RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ReadKey))
                 {
                     if (vcredistKey != null)
                     {
@@ -159,12 +159,11 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
                 Int32 timeout = 0;
                 do
                 {
-                    AutoResetEvent[] autoResetEventArray = _installDoneEvents;
-                    // 258 is WaitHandle.WaitTimeout. The loop polls in 5 second steps until the
-                    // Exited handler sets the event, with no overall limit.
-                    timeout = WaitHandle.WaitAny(autoResetEventArray, new TimeSpan(0, 0, 0, 5, 0), false);
+                    // The loop polls in 5 second steps until the Exited handler sets the event,
+                    // with no overall limit.
+                    timeout = WaitHandle.WaitAny(_installDoneEvents, new TimeSpan(0, 0, 0, 5, 0), false);
                 }
-                while (timeout == 258);
+                while (timeout == WaitHandle.WaitTimeout);
                 px86.Dispose();
 
                 if (!_isSuccess)
@@ -214,10 +213,9 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
                     int timeout = 0;
                     do
                     {
-                        AutoResetEvent[] autoResetEventArray = _installDoneEvents;
-                        timeout = WaitHandle.WaitAny(autoResetEventArray, new TimeSpan(0, 0, 0, 5, 0), false);
+                        timeout = WaitHandle.WaitAny(_installDoneEvents, new TimeSpan(0, 0, 0, 5, 0), false);
                     }
-                    while (timeout == 258);
+                    while (timeout == WaitHandle.WaitTimeout);
                     px64.Dispose();
                     if (!_isSuccess)
                     {
