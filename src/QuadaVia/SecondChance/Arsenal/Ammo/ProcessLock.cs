@@ -21,9 +21,9 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
         {
             // The name ends up like "Global\{UCConfigMutex}". The Global prefix shares the mutex
             // across sessions, so a service and a user process contend for the same lock.
-            string s = (useGlobal ? "Global" : "Local") + "\\{" + mutexName + "}";
+            string name = (useGlobal ? "Global" : "Local") + "\\{" + mutexName + "}";
 
-            this._mutex = new Mutex(false, s);
+            this._mutex = new Mutex(false, name);
 
             try
             {
@@ -59,7 +59,7 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
                 // -1 == infinite timeout
                 if (timeOutInMS < 0)
                 {
-                    this._hasAcquired = this._mutex.WaitOne(-1, false);
+                    this._hasAcquired = this._mutex.WaitOne(Timeout.Infinite, false);
                 }
                 else
                 {
