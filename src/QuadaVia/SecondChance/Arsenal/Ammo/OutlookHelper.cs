@@ -27,27 +27,27 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
                     if (registryKey != null)
                     {
                         Double version = 0;
-                        Double temp = 0;
+                        Double subKeyVersion = 0;
 
                         var subKeys = registryKey.GetSubKeyNames();
 
                         for (int i = 0; i < subKeys.Length; i++)
                         {
-                            temp = 0;
+                            subKeyVersion = 0;
                             try
                             {
                                 // Parsed with en-US number format so that "16.0" is read the same
                                 // on comma-decimal locales. Names that are not numbers, such as
                                 // "Common", throw and are skipped.
-                                temp = Convert.ToDouble(subKeys[i],
+                                subKeyVersion = Convert.ToDouble(subKeys[i],
                                     CultureInfo.CreateSpecificCulture("en-US").NumberFormat);
                             }
                             catch
                             {
                             }
 
-                            if (temp > version)
-                                version = temp;
+                            if (subKeyVersion > version)
+                                version = subKeyVersion;
                         }
 
                         registryKey.Close();
@@ -96,7 +96,7 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
                     if (pos >= 0)
                     {
                         version = version.Remove(0, pos + 1);
-                        return Convert.ToString(version);
+                        return version;
                     }
                 }
             }
