@@ -208,18 +208,18 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
                     {
                         // OpenSubKey is used rather than CreateSubKey so the Chrome tree is not
                         // created for users without Chrome.
-                        using (RegistryKey cKey = regKey.OpenSubKey(@"Software\Google\Chrome", true))
+                        using (RegistryKey chromeKey = regKey.OpenSubKey(@"Software\Google\Chrome", true))
                         {
-                            if (cKey != null)
+                            if (chromeKey != null)
                             {
                                 try
                                 {
-                                    using (RegistryKey nmh = cKey.CreateSubKey("NativeMessagingHosts"))
+                                    using (RegistryKey nativeMessagingHostsKey = chromeKey.CreateSubKey("NativeMessagingHosts"))
                                     {
                                         try
                                         {
                                             using (RegistryKey prompterKey =
-                                                nmh.CreateSubKey("com.quadavia.secondchance.prompter",
+                                                nativeMessagingHostsKey.CreateSubKey("com.quadavia.secondchance.prompter",
                                                     RegistryKeyPermissionCheck.ReadWriteSubTree))
                                             {
                                                 try
@@ -349,10 +349,10 @@ namespace QuadaVia.SecondChance.Arsenal.Ammo
                             {
                                 // The 120 default applies when the value is absent. Both string
                                 // and DWORD values pass through ToString and TryParse.
-                                object tmp = scKey.GetValue("UpdTimeInMinutes", 120);
+                                object storedValue = scKey.GetValue("UpdTimeInMinutes", 120);
                                 // TryParse sets timeInMins to 0 on failure, so 120 is restored
                                 // explicitly.
-                                if ((null != tmp) && (!Int32.TryParse(tmp.ToString(), out timeInMins)))
+                                if ((null != storedValue) && (!Int32.TryParse(storedValue.ToString(), out timeInMins)))
                                 {
                                     timeInMins = 120;
                                 }
