@@ -47,7 +47,7 @@ namespace QuadaVia.SecondChance.Arsenal.Configuration
 
         // Wrap the event in a protected virtual method
         // to enable derived classes to raise the event.
-        protected void EventProcessorPromptEvent(IXDANIXConfigUpdatedEventArgs e)
+        protected void RaiseOnIXDANIXConfigUpdatedEvent(IXDANIXConfigUpdatedEventArgs e)
         {
             // Raise the event in a thread-safe manner using the ?. operator.
 
