@@ -220,7 +220,7 @@ namespace QuadaVia.SecondChance.CommLink
                 if (cmdlnParts.Length >= 3)
                 {
                     if (gpd.SuspensionInfo.ProcessName.ToLower().Contains("iexplore.exe") ||
-                        gpd.SuspensionInfo.ProcessType == 3)
+                        gpd.SuspensionInfo.ProcessType == (int)SUSPENDED_PROCESS_TYPE.OFC_URL_OPENED_IN_IE)
                     {
                         url = cmdlnParts[0];
                     }
@@ -442,8 +442,8 @@ namespace QuadaVia.SecondChance.CommLink
                 promptData.tabId = gpd.tabId;
                 promptData.parentTabID = gpd.parentTabID;
 
-                if ((gpd.SuspensionInfo.ProcessType == 1) ||
-                    ((gpd.SuspensionInfo.ProcessType == 0) &&
+                if ((gpd.SuspensionInfo.ProcessType == (int)SUSPENDED_PROCESS_TYPE.EMAIL_ATTACHMENT_EXEC_URL_TYPE) ||
+                    ((gpd.SuspensionInfo.ProcessType == (int)SUSPENDED_PROCESS_TYPE.SHELLEXEC_URL_TYPE) &&
                      !gpd.SuspensionInfo.ProcessName.ToLower().Contains("outlook.exe")))
                 {
                     promptData.PromptType = PromptTypeEnum.Attachment;
