@@ -10,7 +10,7 @@ namespace QuadaVia.SecondChance.TrayComm
 
     public class EventsProcessorSingleton
     {
-        private static EventsProcessorSingleton _AutoBlockSingleton = new EventsProcessorSingleton();
+        private static EventsProcessorSingleton _instance = new EventsProcessorSingleton();
 
         private EventsProcessorSingleton()
         {
@@ -20,7 +20,7 @@ namespace QuadaVia.SecondChance.TrayComm
         {
             get
             {
-                return _AutoBlockSingleton;
+                return _instance;
             }
         }
 

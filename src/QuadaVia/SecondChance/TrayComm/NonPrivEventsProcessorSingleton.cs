@@ -11,7 +11,7 @@ namespace QuadaVia.SecondChance.TrayComm
 
     public class NonPrivEventsProcessorSingleton
     {
-        private static NonPrivEventsProcessorSingleton _AutoBlockSingleton = new NonPrivEventsProcessorSingleton();
+        private static NonPrivEventsProcessorSingleton _instance = new NonPrivEventsProcessorSingleton();
 
         private NonPrivEventsProcessorSingleton()
         {
@@ -21,7 +21,7 @@ namespace QuadaVia.SecondChance.TrayComm
         {
             get
             {
-                return _AutoBlockSingleton;
+                return _instance;
             }
         }
 
